@@ -5,7 +5,7 @@ using TapjoyUnity;
 /// Thin wrapper over Tapjoy event tracking; every public method maps one game action to a fixed
 /// category and event name, so renaming a string splits the reported history for that event.
 /// </summary>
-public class AnalyticsController : MonoBehaviour {
+public partial class AnalyticsController {
 
     private const string CUB_NAMES = "Cub_names";
     private const string ENGAGEMENT = "Engagement";
@@ -33,15 +33,13 @@ public class AnalyticsController : MonoBehaviour {
     private const string CROSSPROMO = "Crosspromo";
     private const string VELNOTIA_SPECIAL_DEBUD = "Velnotia_special_debug";
 
-    public static AnalyticsController Instance;
-
     /// <summary>
     /// Sets the static instance and connects at startup so callers can report events without their
     /// own setup.
     /// </summary>
     private void Awake()
     {
-        Instance = this;
+        instance = this;
 
         Connect();
     }
@@ -255,11 +253,6 @@ public class AnalyticsController : MonoBehaviour {
         Trackevent(DESERT, "eat_prey", 1);
     }
 
-    public void ReleaseCub()
-    {
-        Trackevent(CUBS, "release_cub", 1);
-    }
-
     public void FeedChildFood()
     {
         Trackevent(CUBS, "feed_child", 1);
@@ -273,11 +266,6 @@ public class AnalyticsController : MonoBehaviour {
     public void NotEnoughMoneyBuyCub()
     {
         Trackevent(CUBS, "not_enough_money_buy_cub", 1);
-    }
-
-    public void CubStatsOpen()
-    {
-        Trackevent(CUBS, "Cub_stats_open", 1);
     }
 
     public void CubPlay()
@@ -471,13 +459,9 @@ public class AnalyticsController : MonoBehaviour {
         Trackevent(TUTORIAL, "skip", 1);
     }
 
-    /// <summary>
-    /// Reports the same "skip" event as SkipTutorial, so the two calls cannot be told apart in the
-    /// reported data.
-    /// </summary>
     public void CompleteTutorial()
     {
-        Trackevent(TUTORIAL, "skip", 1);
+        Trackevent(TUTORIAL, "complete", 1);
     }
 
     /// <summary>

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Velnotia.Analytics;
 /// <summary>
 /// Thin wrapper that turns game actions into named analytics events through the inherited track
 /// call.
 /// </summary>
-public class AnalyticsController : Velnotia.AbstractAnalyticsController
+public partial class AnalyticsController : Velnotia.AbstractAnalyticsController
 {
     #region singleton
     private static AnalyticsController instance;

@@ -266,7 +266,7 @@ public class BuyableObjectsController : MonoBehaviour
                 RpgData.ReduceCoins(secondFloor.price);
                 CanvasController.Instance.SetInfoButton(false);
                 CanvasController.Instance.SetInfoWindow(false);
-                AnalyticsController.Instance.ChickensOpen();
+                AnalyticsController.Instance.SecondFloorOpen();
             }
         }
         if (CurrentObject == middleTree.model)

@@ -1,6 +1,4 @@
-using Velnotia.ActionBar;
 using Velnotia.SimEngine;
-using Pathfinding;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

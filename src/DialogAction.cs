@@ -69,5 +69,6 @@ using UnityEngine.Events;
         {
             // The sign shows from the start, so the action is visible before the first dialog.
             sign.SetActive (true);
+            DialogController.Instance.OnDialogEnded += DialogOver;
         }
     }

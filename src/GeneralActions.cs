@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using AnimalBehaviorTest;
+using static AnimalBehaviorTest;
 using Velnotia;
 
 /// <summary>

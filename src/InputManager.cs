@@ -40,6 +40,7 @@ public class InputManager : MonoBehaviour
 
 	void FixedUpdate()
 	{
+		checkCameraFieldOfViewDistance();
 	}
 	
 	/// <summary>

@@ -38,6 +38,8 @@ public class Quest
 
     public int Coins;
 
+    public enum QuestType { QUEST_COLLECT, TALK }
+
     [HideInInspector]
     public QuestType type = QuestType.QUEST_COLLECT;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Net.Security;
-using Stores;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
@@ -126,6 +125,7 @@ public class WheelController : MonoBehaviour
                 // Flagged when the last free spin is used, so the no-free-spins window follows
                 // that spin's reward.
                 _freeSpinsEnded = true;
+                LastSpinTimeMilis = CurrentTimeMilis();
             }
             UpdateSpinsCountLabel();
             AnalyticsController.Instance.TrackFreeSpin();

@@ -1,5 +1,4 @@
 using System.Collections;
-using AssetBundles;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -24,7 +23,7 @@ namespace Velnotia
         public Text tipText;
         public Text progressText;
 
-        public ProgressBar progressBar;
+        public ProgressBarGradient progressBar;
         public float tipTime = 7f;
         public Tip[] tips;
         public float minimumLoadTime;
