@@ -538,6 +538,7 @@ public class CubSystem
         if (data.progress >= 1f)
         {
           data.progress = 1f;
+          RpgData.TotalCubsRised++;
         }
 
         CubStatsUpdateCallback(data, TimerType.TIMER_GENERAL);
