@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; the player keeps a reference to it.
+/// </summary>
+public class FamilyPointStats : MonoBehaviour
+{
+}
