@@ -34,7 +34,8 @@ public class BadgesController : MonoBehaviour {
         OPEN_SHELTER,
         OPEN_SKELETON,
         TUTORIAL,
-        FIND_MATE
+        FIND_MATE,
+        NONE
     }
 
     public static BadgesController Instance;
@@ -138,19 +139,19 @@ public class BadgesController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Exact equality means each kill badge fires once, on the first and the twentieth kill; the
-    /// arguments are not used.
+    /// Exact equality means each kill badge fires once, on the first and the twentieth kill; each
+    /// mission answers only its own call.
     /// </summary>
     private void OnKillEnemy(MissionType missionType, int totalNumber)
     {
-        if (RpgData.TotalKilled == 1)
+        if (missionType == MissionType.KILLED_FIRST && RpgData.TotalKilled == 1)
         {
             var data = GetBadgetData(MissionType.KILLED_FIRST);
             RewardForCompletion(data);
             CanvasController.Instance.ShowBadgeNotification(data);
         }
 
-        if (RpgData.TotalKilled == 20)
+        if (missionType == MissionType.KILLED_20 && RpgData.TotalKilled == 20)
         {
             var data = GetBadgetData(MissionType.KILLED_20);
             RewardForCompletion(data);
