@@ -149,6 +149,7 @@ public class SnowmanBossController : MonoBehaviour
             if (!IsMobKilled(boss))
             {
                 GameObject go = (GameObject) Instantiate(boss);
+                go.name = boss.name;
                 go.transform.position = spawnPoints[i].position;
             }
         }
