@@ -33,7 +33,7 @@ namespace Velnotia
       // Emptied within the tick: the fall ends where the level reaches 0.
       if (level <= 0f)
       {
-        fallEnd = Math.Min(currTime, statTime + (long)(initLevel / speedPerMilis));
+        fallEnd = Math.Min(currTime, holdEnd + (long)(initLevel / speedPerMilis));
       }
       if (fallEnd > holdEnd)
       {
