@@ -66,7 +66,7 @@ public class AdsController : MonoBehaviour
 
         DontDestroyOnLoad(this);
 
-		// Only the rewarded video is fetched at start; interstitials need FetchInterstitial.
+		// Only the rewarded video is fetched here; the SDK fetches interstitials by itself.
 		HZIncentivizedAd.Fetch();
 	}
 

@@ -1,5 +1,5 @@
-// Stands in for the Heyzap ads SDK (namespace Heyzap): a plain stand-in with no ad network. A fetch
-// makes an ad available at once; showing it reports the states a real ad would go through.
+// Stands in for the Heyzap ads SDK (namespace Heyzap): a plain stand-in with no ad network. A fetched
+// ad is available on the next frame; showing it reports the states a real ad would go through.
 using UnityEngine;
 
 namespace Heyzap
@@ -9,11 +9,15 @@ namespace Heyzap
         public const int FLAG_NO_OPTIONS = 0;
 
         /// <summary>
-        /// Only logs the start: there is no ad network to sign in to.
+        /// Logs the start (there is no ad network to sign in to); a new session has no ad ready, and
+        /// the SDK fetches interstitials by itself, as no flag turns that off.
         /// </summary>
         public static void Start(string publisherId, int flags)
         {
             Debug.Log("Heyzap: started for " + publisherId + " (flags " + flags + ")");
+            HZIncentivizedAd.Clear();
+            HZInterstitialAd.Clear();
+            HZInterstitialAd.Fetch();
         }
     }
 
@@ -33,10 +37,19 @@ namespace Heyzap
             listener = displayListener;
         }
 
+        /// <summary>
+        /// The ad arrives on the next frame, as one from the network would.
+        /// </summary>
         public static void Fetch()
         {
-            available = true;
-            Report("available");
+            GameObject request = new GameObject("HeyzapFetch");
+            Object.DontDestroyOnLoad(request);
+            request.AddComponent<Arrival>();
+        }
+
+        internal static void Clear()
+        {
+            available = false;
         }
 
         public static bool IsAvailable()
@@ -61,6 +74,16 @@ namespace Heyzap
             }
         }
 
+        private class Arrival : MonoBehaviour
+        {
+            private void Start()
+            {
+                available = true;
+                Report("available");
+                Destroy(gameObject);
+            }
+        }
+
         private static void Report(string state)
         {
             Debug.Log("Heyzap: " + typeof(T).Name + " " + state);
@@ -73,9 +96,13 @@ namespace Heyzap
 
     public class HZInterstitialAd : HZAd<HZInterstitialAd>
     {
+        /// <summary>
+        /// The SDK fetches the next interstitial by itself.
+        /// </summary>
         public static void Show()
         {
             Play("show", "hide");
+            Fetch();
         }
     }
 
