@@ -42,7 +42,6 @@ namespace UnityEngine
 
         static void Save()
         {
-            Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(Data, JsonUtility.Options));
         }
 
@@ -62,8 +61,9 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string Setting(string variable, string folder) => Environment.GetEnvironmentVariable(variable) is string v && v != ""
-            ? v : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".game", folder);
+        /// <summary>The folder exists, as the engine's own folders always do.</summary>
+        static string Setting(string variable, string folder) => Directory.CreateDirectory(Environment.GetEnvironmentVariable(variable) is string v && v != ""
+            ? v : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".game", folder)).FullName;
 
         /// <summary>GAME_PERSISTENT_DATA_PATH, or ~/.game/persistent.</summary>
         public static string persistentDataPath => Setting("GAME_PERSISTENT_DATA_PATH", "persistent");
@@ -93,7 +93,6 @@ namespace UnityEngine
                 string path = Path.Combine(Application.persistentDataPath, "device_id");
                 if (!File.Exists(path))
                 {
-                    Directory.CreateDirectory(Application.persistentDataPath);
                     File.WriteAllText(path, Guid.NewGuid().ToString());
                 }
                 return File.ReadAllText(path).Trim();
