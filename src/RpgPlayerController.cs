@@ -579,7 +579,7 @@ public class RpgPlayerController : MonoBehaviour {
 
 		PetAttack(_nearest);
 
-		bool crit = Random.Range(0, 100) <= GetCurrentCrit();
+		bool crit = Random.Range(0, 100) < GetCurrentCrit();
 		int attack = (int)(GetCurrentAttack() * times);
 		if(crit)
 		{
