@@ -72,7 +72,7 @@ public abstract class GameTest : IDisposable
             Type t = f.FieldType;
             if (t == typeof(GameObject)) f.SetValue(c, Child<Transform>(f.Name, c.gameObject).gameObject);
             else if (t == typeof(ProgressBarGradient)) f.SetValue(c, LaunchScenes.Bar(f.Name, c.gameObject));
-            else if (typeof(Component).IsAssignableFrom(t) && t != typeof(Transform)) f.SetValue(c, Child(t, f.Name, c.gameObject));
+            else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Transform)) f.SetValue(c, Child(t, f.Name, c.gameObject));
         }
     }
 
