@@ -65,6 +65,7 @@ public class CubesCreator : MonoBehaviour {
         GameObject cub = (GameObject)Instantiate(CubPrefab, spawn, Quaternion.Euler(Vector3.zero));
         CubIdHolder cubIdHolder = cub.GetComponent<CubIdHolder>();
         cubIdHolder.Id = data.id.ToString();
+        cub.GetComponent<CubController>().CubId = data.id;
         // A duplicate id throws here, after the object has already been instantiated.
         cubes.Add(data.id, cub);
 
