@@ -120,7 +120,7 @@ public class AssetBundleManager : MonoBehaviour
 			return;
 		}
 
-		if (_downloadCompletedEvent.Error != null)
+		if (_downloadCompletedEvent.Error != null && !_downloadCompletedEvent.Cancelled)
 		{
 			Debug.LogError(_downloadCompletedEvent.Error.Message);
 			_actions.OnDownloadFailed();
