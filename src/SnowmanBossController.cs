@@ -67,6 +67,7 @@ public class SnowmanBossController : MonoBehaviour
         ClearMobData();
         SpawnBosses();
         _eventCompleted = false;
+        chest._isOpened = false;
     }
 
 	// Use this for initialization
