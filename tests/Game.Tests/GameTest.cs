@@ -30,6 +30,8 @@ public abstract class GameTest : IDisposable
                 Environment.SetEnvironmentVariable(setting, Directory.CreateTempSubdirectory("game-").FullName);
             }
         }
+        // Web requests go to the bundle server on this machine (ShopTests), read once per process.
+        Environment.SetEnvironmentVariable("http_proxy", BundleServer.Address);
     }
 
     protected GameTest()
