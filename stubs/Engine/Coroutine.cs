@@ -14,7 +14,7 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal static readonly List<Coroutine> all = new List<Coroutine>();
-        readonly MonoBehaviour owner;
+        internal readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         float until = float.MinValue;
@@ -64,7 +64,6 @@ namespace UnityEngine
         internal static void StepAll()
         {
             foreach (var co in all.ToList()) co.Step();
-            foreach (var co in all.Where(c => c.done)) co.owner.routines.Remove(co);
             all.RemoveAll(c => c.done);
         }
     }

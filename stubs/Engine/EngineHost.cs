@@ -18,7 +18,8 @@ namespace UnityEngine
         internal static int frameCount;
         /// <summary>True while game code runs from a frame or a host call: scene loads wait for its end.</summary>
         internal static bool inFrame;
-        static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+        /// <summary>Each class's message method (null when it has none) and whether it takes the argument.</summary>
+        static readonly Dictionary<(Type, string), (MethodInfo m, bool arg)> messages = new Dictionary<(Type, string), (MethodInfo, bool)>();
 
         /// <summary>Every line Debug wrote since the last reset; warnings start "Warning: ", errors "Error: ".</summary>
         public static List<string> Log => Debug.lines;
@@ -115,15 +116,16 @@ namespace UnityEngine
         internal static void Send(Component c, string name, object arg = null)
         {
             var key = (c.GetType(), name);
-            if (!messages.TryGetValue(key, out var m))
+            if (!messages.TryGetValue(key, out var found))
             {
+                MethodInfo m = null;
                 for (var t = c.GetType(); m == null && t != typeof(Component); t = t.BaseType)
                     m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                         .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
-                messages[key] = m;
+                messages[key] = found = (m, m != null && m.GetParameters().Length == 1);
             }
-            if (m == null) return;
-            try { m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
+            if (found.m == null) return;
+            try { found.m.Invoke(c, found.arg ? new[] { arg } : null); }
             catch (TargetInvocationException e) { Report(e.InnerException); }
             catch (ArgumentException e) { Report(e); }
         }

@@ -20,7 +20,7 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public string tag { get; set; } = "Untagged";
         public bool activeSelf { get; internal set; } = true;
-        public bool activeInHierarchy => !dying && activeSelf && !prefab && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        internal bool activeInHierarchy => !dying && activeSelf && !prefab && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public GameObject() : this("New Game Object") { }
 
@@ -168,8 +168,6 @@ namespace UnityEngine
     /// <summary>A game script. Its coroutines stop when its game object goes inactive or it is destroyed.</summary>
     public class MonoBehaviour : Behaviour
     {
-        internal readonly List<Coroutine> routines = new List<Coroutine>();
-
         /// <summary>Runs the routine to its first yield at once, then once a frame after Update.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -179,7 +177,6 @@ namespace UnityEngine
                 return null;
             }
             var co = new Coroutine(this, routine);
-            routines.Add(co);
             Coroutine.all.Add(co);
             co.Step();
             return co;
@@ -192,8 +189,7 @@ namespace UnityEngine
 
         internal void StopAll()
         {
-            foreach (var co in routines) co.done = true;
-            routines.Clear();
+            foreach (var co in Coroutine.all) if (co.owner == this) co.done = true;
         }
     }
 

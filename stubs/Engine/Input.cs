@@ -28,7 +28,8 @@ namespace UnityEngine
 
         public static bool GetKeyDown(string name) => KeysDown.Contains(name);
 
-        public static bool GetKeyDown(KeyCode key) => GetKeyDown(EngineHost.KeyName(key));
+        /// <summary>A key by its code is down under its name in lower case ("tab", "space").</summary>
+        public static bool GetKeyDown(KeyCode key) => GetKeyDown(key.ToString().ToLowerInvariant());
 
         public static bool GetMouseButtonDown(int button) => MouseDown.Contains(button);
 
@@ -66,15 +67,11 @@ namespace UnityEngine
         /// <summary>Every clip AudioSource.PlayOneShot played, with its volume, in order.</summary>
         public static readonly List<(AudioClip clip, float volume)> PlayedSounds = new List<(AudioClip, float)>();
 
-        internal static string KeyName(KeyCode key) => key.ToString().ToLowerInvariant();
-
         /// <summary>Holds an axis (e.g. "Horizontal") at a value until it is set again.</summary>
         public static void SetAxis(string axisName, float value) => Input.Axes[axisName] = value;
 
         /// <summary>A key pressed in the next frame, by its name ("escape", "joystick 1 button 0").</summary>
         public static void KeyDown(string name) => Input.KeysDown.Add(name);
-
-        public static void KeyDown(KeyCode key) => KeyDown(KeyName(key));
 
         /// <summary>A mouse button (0 left, 1 right) pressed in the next frame.</summary>
         public static void MouseButtonDown(int button) => Input.MouseDown.Add(button);

@@ -116,12 +116,12 @@ namespace UnityEngine
             var root = CopyTree(src, map);
             root.name = src.name + "(Clone)";
             foreach (var pair in map.Where(p => p.Key is Component && !(p.Key is Transform)))
-                CopyFields(pair.Key, pair.Value, map);
+                CopyFields(pair.Key, pair.Value, map, 0);
             if (parent != null) root.transform.SetParent(parent, false);
             if (parent == null ? place == null : worldStays) { root.transform.position = src.transform.position; root.transform.rotation = src.transform.rotation; }
             place?.Invoke(root.transform);
             foreach (var g in root.Subtree()) g.prefab = false;
-            foreach (var g in root.Subtree()) foreach (var c in g.components.ToList()) c.Refresh();
+            root.RefreshTree();
             return map[original];
         }
 
@@ -148,13 +148,13 @@ namespace UnityEngine
         }
 
         /// <summary>Copies the fields declared below the engine's own base classes.</summary>
-        static void CopyFields(object from, object to, Dictionary<Object, Object> map)
+        static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth)
         {
             for (var t = from.GetType(); t != null && t != typeof(object); t = t.BaseType)
             {
                 if (t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) continue;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (Copyable(f.FieldType)) f.SetValue(to, CopyValue(f.GetValue(from), map, 0));
+                    if (Copyable(f.FieldType)) f.SetValue(to, CopyValue(f.GetValue(from), map, depth));
             }
         }
 
@@ -188,9 +188,7 @@ namespace UnityEngine
             }
             if (!Copyable(v.GetType())) return v;
             var copy = New(v.GetType());
-            for (var t = v.GetType(); t != null && t != typeof(object); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (Copyable(f.FieldType)) f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
+            CopyFields(v, copy, map, depth + 1);
             return copy;
         }
     }

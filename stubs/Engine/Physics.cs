@@ -155,7 +155,7 @@ namespace UnityEngine
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public bool isStopped;
+        internal bool isStopped;
         Vector3? _destination;
 
         public bool SetDestination(Vector3 target)

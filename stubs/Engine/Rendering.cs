@@ -3,18 +3,17 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>The state an Animator reports: none unless the host set one (EngineHost.SetAnimatorState).</summary>
+    /// <summary>The state an Animator reports: none, as it has no clips.</summary>
     public struct AnimatorStateInfo
     {
-        internal string name;
         public float normalizedTime;
 
-        public bool IsName(string stateName) => name == stateName;
+        public bool IsName(string stateName) => false;
     }
 
     /// <summary>
     /// Keeps the parameters the game sets, for the host to read back. It has no clips: no state is
-    /// current and no animation event fires unless the host says so.
+    /// current, none is in transition, and no animation event fires unless the host sends one.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -23,8 +22,6 @@ namespace UnityEngine
         internal readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         /// <summary>Every trigger set, in order.</summary>
         internal readonly List<string> triggers = new List<string>();
-        internal AnimatorStateInfo state;
-        internal bool inTransition;
 
         public void SetTrigger(string name) => triggers.Add(name);
         public void SetInteger(string name, int value) => ints[name] = value;
@@ -32,9 +29,9 @@ namespace UnityEngine
         public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
 
-        public bool IsInTransition(int layerIndex) => inTransition;
+        public bool IsInTransition(int layerIndex) => false;
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => state;
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => default;
     }
 
     public class Sprite : Object { }
@@ -62,12 +59,5 @@ namespace UnityEngine
     {
         /// <summary>The triggers the game set on the animator, in order.</summary>
         public static IReadOnlyList<string> Triggers(Animator animator) => animator.triggers;
-
-        /// <summary>Makes a state current (null for none), as its clip would, so waits on it can end.</summary>
-        public static void SetAnimatorState(Animator animator, string stateName, float normalizedTime, bool inTransition = false)
-        {
-            animator.state = new AnimatorStateInfo { name = stateName, normalizedTime = normalizedTime };
-            animator.inTransition = inTransition;
-        }
     }
 }
