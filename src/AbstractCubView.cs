@@ -19,7 +19,7 @@ public abstract class AbstractCubView : MonoBehaviour
     public abstract void UpdateGeneralBar(float level);
     public abstract void UpdateOtherStats(CubData data);
 
-    protected virtual void OnEnable()
+    private void OnEnable()
     {
         CubSystem.OnCubStatUpdate += OnCubStatUpdate;
 
@@ -31,7 +31,7 @@ public abstract class AbstractCubView : MonoBehaviour
         UpdateOtherStats(data);
     }
 
-    protected virtual void OnDisable()
+    private void OnDisable()
     {
         CubSystem.OnCubStatUpdate -= OnCubStatUpdate;
     }

@@ -23,8 +23,8 @@ public class SkinManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The game changer stays unset when no scene model matches (see FamilyItemView), so only the
-    /// menu changer is then updated.
+    /// The game changer is null until one is set (FamilyItemView sets it only when a scene model has
+    /// the cub's id); only the menu changer is then updated.
     /// </summary>
     public void SetCurrentSkin()
     {

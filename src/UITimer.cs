@@ -21,10 +21,8 @@ public class UITimer : MonoBehaviour
                 holdTime = data.joyTime;
                 break;
             case TimerType.TIMER_HEALTH:
-                holdTime = data.healTime;
-                break;
             default:
-                holdTime = data.lastTime;
+                holdTime = data.healTime;
                 break;
         }
 
