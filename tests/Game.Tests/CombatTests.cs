@@ -21,19 +21,6 @@ public class CombatTests : GameTest
     static GeneralActions GA => GeneralActions.Instance;
     static CanvasController Hud => CanvasController.Instance;
 
-    public override void Dispose()
-    {
-        Assert.Empty(Exceptions);
-        base.Dispose();
-    }
-
-    static GameObject Off(string name)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
     void Desert(string scene = "desert_scene")
     {
         Random.InitState(7);
@@ -48,7 +35,7 @@ public class CombatTests : GameTest
         Build<SimpleQuestSystem>(fill: false).questDb = new[] { quest, quest, quest };
         var ground = new GameObject("Ground").AddComponent<Collider>();
         (ground.center, ground.size) = (V(0, -0.5f, 0), V(400, 1, 400));
-        var go = Off("Player");
+        var go = Hidden("Player");
         go.tag = "Player";
         var s = go.AddComponent<Stats>();
         (s.attack, s.health, s.rewardXp, s.rewardMana, s.rewardHealth) = (20, 100, 10, 20, 15);
@@ -76,7 +63,7 @@ public class CombatTests : GameTest
 
     static GameObject MobPrefab()
     {
-        var go = Off("Jackal");
+        var go = Hidden("Jackal");
         var s = go.AddComponent<Stats>();
         (s.attack, s.health, s.hitDistance, s.senseDistance, s.walkSpeed, s.runSpeed) = (10, 40, 2, 1, 1, 3);
         go.AddComponent<AnimalMotor>();
@@ -99,7 +86,7 @@ public class CombatTests : GameTest
     MobAi Spawn(float x, float z)
     {
         var before = Mobs();
-        var go = Off("Spawner");
+        var go = Hidden("Spawner");
         go.transform.position = V(x, 0, z);
         var sp = go.AddComponent<AnimalSpawner>();
         (sp.animalPrefab, sp.width, sp.height, sp.count) = (_mobPrefab ??= MobPrefab(), 0, 0, 1);
@@ -129,7 +116,7 @@ public class CombatTests : GameTest
         return c.gameObject;
     }
 
-    /// Progression: levels by the XP table restore vitals and give points that raise stats; skills unlock.
+    /// Progression: levels by the XP table restore vitals, reach analytics and give points that raise stats; skills unlock.
     [Fact]
     public void XpRaisesLevelsAndPointsRaiseStats()
     {
@@ -151,6 +138,7 @@ public class CombatTests : GameTest
         Assert.Equal((4, 110, 200, 6), (R.CurrentLevel, R.CurrentXp, R.MaxXp, R.FreePts));
         Assert.Equal(("4", true), (Hud.playerLevelLabel.text, Hud.levelUpHighlight.activeSelf));
         Assert.Equal(0.55f, Hud.playerXpBar.progress, 3);
+        Assert.Equal(new[] { "SetUserLevel 2", "SetUserLevel 3", "SetUserLevel 4" }, Tapjoy.Sent.Where(s => s.StartsWith("SetUserLevel")));
         GA.AddVitalityPoint();
         GA.AddVIntelligencePoint();
         GA.AddStrengthPoint();
@@ -335,7 +323,7 @@ public class CombatTests : GameTest
     public void CamerasFlyZoomTurnAndFaceTheNpc()
     {
         Desert();
-        var fly = Off("FlyingCamera");
+        var fly = Hidden("FlyingCamera");
         var fc = fly.AddComponent<FlyingCamera>();
         (fc.start, fc.finish, fc.transitionDuration) = (new GameObject("Start").transform, new GameObject("Finish").transform, 1);
         fc.finish.position = V(0, 10, -10);
@@ -418,7 +406,7 @@ public class CombatTests : GameTest
     [Fact]
     public void SmallEffectsMoveFadeScaleAndStep()
     {
-        var hb = Off("HpBar");
+        var hb = Hidden("HpBar");
         var bar = hb.AddComponent<HealthBarWorld>();
         Fill(bar);
         bar.HealthBar.transform.localScale = V(2, 1, 1);

@@ -31,8 +31,8 @@ public class CubTests : GameTest
 
     public override void Dispose()
     {
-        base.Dispose();
-        Boot(false);
+        try { base.Dispose(); }
+        finally { Boot(false); }
     }
 
     // What a new process does when it first touches the cub classes (their static constructors run once).
@@ -109,8 +109,7 @@ public class CubTests : GameTest
             return new CubesManager.Location { Place = p, Target = go.transform };
         }).ToArray();
 
-        var cub = new GameObject("Cub");
-        cub.SetActive(false);
+        var cub = Hidden("Cub");
         cub.transform.localScale = Vector3.one * CubConstants.startScale;
         cub.AddComponent<Stats>();
         cub.AddComponent<NavMeshAgent>();
@@ -216,7 +215,6 @@ public class CubTests : GameTest
         Assert.Equal(1, RpgData.TotalCubsReleased);
         Assert.Equal("RELEASE_CUBKey", canvas.badgeTitleLabel.text);
         Assert.Contains(Tapjoy.Sent, s => s.Contains("ReleaseCub"));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Needs over time, growth, scale, the saver and a new process
@@ -262,7 +260,6 @@ public class CubTests : GameTest
         Assert.NotEqual(fed, back.hungerTime);
         Assert.Equal("Kovu", Rows().Single().memberName.text);
         Assert.Single(Object.FindObjectsOfType<CubController>());
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Feed
@@ -293,7 +290,6 @@ public class CubTests : GameTest
         Assert.InRange(d.hungerTime - Now, 12 * Min - 5000, 12 * Min);
         Assert.Empty(Object.FindObjectsOfType<HamController>());
         Assert.Equal(State.CHEW, cub.AiState);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Play
@@ -311,7 +307,6 @@ public class CubTests : GameTest
         EngineHost.RunSeconds(3f);
         Assert.Equal(0.7f, d.joyLevel, 3);
         Assert.InRange(d.joyTime - Now, 2 * Min - 5000, 2 * Min);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Heal
@@ -329,7 +324,6 @@ public class CubTests : GameTest
         for (int i = 0; i < 3; i++) actions.HealCurrentCub();
         Assert.Equal(1f, d.health);
         Assert.InRange(d.healTime - Now, 7 * Min - 5000, 7 * Min);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     static float Until(Func<bool> done, float max)
@@ -365,7 +359,6 @@ public class CubTests : GameTest
         for (int i = 0; i < 300; i++, cub.ChangeDestination()) picked.Add(cub.Location.Place);
         Assert.Equal(11, picked.Count);
         Assert.DoesNotContain(Place.FEED_PLACE, picked);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Carry
@@ -398,7 +391,6 @@ public class CubTests : GameTest
         var from = cub.transform.position;
         EngineHost.RunSeconds(1f);
         Assert.True(Vector3.Distance(cub.transform.position, cub.Location.Target.position) < Vector3.Distance(from, cub.Location.Target.position) - 1);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Reminders
@@ -421,7 +413,7 @@ public class CubTests : GameTest
         {
             Assert.Equal(new[] { "Simba is hungry!", "Simba wants to play!", "Nala is hungry!", "Nala wants to play!" }.Select(t => "Your cub " + t), s.Select(n => n.title));
             Assert.Equal(new[] { 60, 120, 30, 5 }, s.Select(n => (int)Math.Ceiling(n.delay.TotalMinutes)));
-            Assert.All(s, n => Assert.Equal((true, TimeSpan.FromHours(6)), (n.repeating, n.interval)));
+            Assert.All(s, n => Assert.Equal((true, TimeSpan.FromHours(6), false), (n.repeating, n.interval, n.body == "" || n.body.EndsWith("Key"))));
         };
         check();
         EngineHost.Quit();
@@ -430,7 +422,6 @@ public class CubTests : GameTest
         Assert.Empty(s);
         EngineHost.Quit();
         check();
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Timers
@@ -442,7 +433,6 @@ public class CubTests : GameTest
         (d.hungerTime, d.joyTime, d.healTime) = (Now + 90500, Now + 30500, Now - 1000);
         EngineHost.RunSeconds(2.05f);
         Assert.Equal(new[] { "01:30", "00:30", "00:00" }, new[] { stats.hungerTimer, stats.joyTimer, stats.healthTimer }.Select(t => t.timerText.text));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Skins view
@@ -467,7 +457,6 @@ public class CubTests : GameTest
         tabs.SetCurrentSelectedSkin();
         Assert.Equal(new[] { false, true, false }, tabs.buttons.Select(b => b.GetComponent<Image>().sprite == b.GetComponent<BottomButtonTab>().Pressed));
         Assert.False(canvas.skinPrice.activeSelf);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Rate prompt
@@ -492,7 +481,6 @@ public class CubTests : GameTest
         Assert.True(add("D"));
         RpgData.IsRated = true;
         Assert.False(add("E"));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Growth rule edges: a hold past the tick, a hold then an emptying fall, a hold ended before the tick

@@ -34,9 +34,17 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("http_proxy", BundleServer.Address);
     }
 
+    static readonly FieldInfo inited = typeof(Velnotia.LoadingSceneController).GetField("_isInited", BindingFlags.NonPublic | BindingFlags.Static);
+
+    /// <summary>
+    /// Whether the loading scene has run in this process; a new process (each test) has not.
+    /// </summary>
+    protected static bool SessionStarted { set => inited.SetValue(null, value); }
+
     protected GameTest()
     {
         EngineHost.Reset();
+        SessionStarted = false;
         PlayerPrefs.DeleteAll();
         Tapjoy.Sent.Clear();
         AndroidNotifications.Scheduled.Clear();
@@ -44,9 +52,14 @@ public abstract class GameTest : IDisposable
         HZIncentivizedAd.ViewerQuits = false;
     }
 
+    /// <summary>
+    /// No test's path throws.
+    /// </summary>
     public virtual void Dispose()
     {
+        var thrown = EngineHost.Exceptions.ToList();
         EngineHost.Reset();
+        Assert.Empty(thrown);
     }
 
     /// <summary>
@@ -54,8 +67,7 @@ public abstract class GameTest : IDisposable
     /// </summary>
     protected static T Build<T>(string name = null, bool fill = true) where T : Component
     {
-        var go = new GameObject(name ?? typeof(T).Name);
-        go.SetActive(false);
+        var go = Hidden(name ?? typeof(T).Name);
         var c = go.AddComponent<T>();
         if (fill) Fill(c);
         go.SetActive(true);
@@ -76,6 +88,17 @@ public abstract class GameTest : IDisposable
             else if (t == typeof(ProgressBarGradient)) f.SetValue(c, LaunchScenes.Bar(f.Name, c.gameObject));
             else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Transform)) f.SetValue(c, Child(t, f.Name, c.gameObject));
         }
+    }
+
+    /// <summary>
+    /// A new inactive object, as a scene holds one until it is filled.
+    /// </summary>
+    protected static GameObject Hidden(string name, GameObject parent = null)
+    {
+        var g = new GameObject(name);
+        g.SetActive(false);
+        g.transform.SetParent(parent?.transform, false);
+        return g;
     }
 
     protected static T Child<T>(string name, GameObject parent) where T : Component => (T)Child(typeof(T), name, parent);

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using I2.Loc;
 using TapjoyUnity;
 using UnityEngine;
@@ -14,8 +13,6 @@ using Object = UnityEngine.Object;
 
 public class LaunchTests : GameTest
 {
-    static readonly FieldInfo inited = typeof(LoadingSceneController).GetField("_isInited", BindingFlags.NonPublic | BindingFlags.Static);
-    readonly object initedBefore = inited.GetValue(null);
     readonly List<string> loaded = new List<string>();
 
     public LaunchTests()
@@ -24,16 +21,10 @@ public class LaunchTests : GameTest
         SceneManager.sceneLoaded += (s, m) => loaded.Add(s.name);
     }
 
-    public override void Dispose()
-    {
-        inited.SetValue(null, initedBefore);
-        base.Dispose();
-    }
-
     /// <summary>The loading scene opens with the managers, as at launch (a new process) or later in a session.</summary>
     static LoadingSceneController Open(bool newSession = true)
     {
-        inited.SetValue(null, !newSession);
+        SessionStarted = !newSession;
         SceneManager.LoadScene(CoreConfig.LOADING_SCENE);
         LaunchScenes.BuildManagers();
         return Object.FindObjectOfType<LoadingSceneController>();
@@ -71,7 +62,6 @@ public class LaunchTests : GameTest
         Assert.Equal(bar.OrderByDescending(p => p), bar);
         Assert.Equal((1f, 0f), (bar[0], bar[^1]));
         Assert.Equal(new[] { "TipHunt", "TipCubs" }.Select(ScriptLocalization.Get).OrderBy(t => t), tips.OrderBy(t => t));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Launch: the scene each load picks (the first of a session by the tutorial's state, later ones CoreConfig.NextScene).
@@ -87,7 +77,6 @@ public class LaunchTests : GameTest
         CoreConfig.NextScene = next;
         Open(newSession);
         Assert.Equal(expected, RunLoad());
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Restart: RestartCurrent reloads the active scene through the loading scene.
@@ -100,7 +89,6 @@ public class LaunchTests : GameTest
         LoadingSceneController.RestartCurrent();
         Assert.Equal(CoreConfig.HOME_SCENE, RunLoad());
         Assert.Equal(new[] { CoreConfig.LOADING_SCENE, CoreConfig.HOME_SCENE }, loaded);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Start scene: Play goes to desert_scene through the loading scene.
@@ -112,7 +100,6 @@ public class LaunchTests : GameTest
         Object.FindObjectOfType<StartSceneController>().PlayBtnAction();
         Assert.Equal(CoreConfig.GAME_SCENE, RunLoad());
         Assert.Equal(new[] { CoreConfig.LOADING_SCENE, CoreConfig.GAME_SCENE }, loaded);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Start scene: each social link reports its event and hands its address to the system.
@@ -128,20 +115,14 @@ public class LaunchTests : GameTest
             Assert.Contains("TrackEvent Social " + name + " 1", Tapjoy.Sent);
             Assert.Contains(site + "/", EngineHost.OpenedUrl);
         }
-        Assert.Empty(EngineHost.Exceptions);
     }
 
-    /// Launch and restart with bundles: an invalid bundle is refused and the scene stays; a restart in a bundle's scene stays there; a normal load lets the bundle go.
+    /// Launch and restart with bundles: a restart in a bundle's scene stays there; a normal load lets the bundle go.
     [Fact]
     public void BundleScenesLoadRestartAndLetGo()
     {
         StartScene();
         File.WriteAllText(BundleUtils.GetBundlePath("launchtest"), "Assets/Scenes/Snow_scene.unity\n");
-        BundleUtils.SaveBundleDescriptor("launchtest", new BundleDescriptor("abc"));
-        loaded.Clear();
-        LoadingSceneController.LoadBundle("launchtest");
-        EngineHost.RunFrames(90);
-        Assert.Empty(loaded);
         BundleUtils.SaveBundleDescriptor("launchtest", new BundleDescriptor("abc") { DownloadedCompletely = true });
         LoadingSceneController.LoadBundle("launchtest");
         Assert.Equal("Snow_scene", RunLoad());
@@ -152,6 +133,5 @@ public class LaunchTests : GameTest
         Assert.Equal(CoreConfig.HOME_SCENE, RunLoad());
         Assert.False(AssetBundleManager.Instance.BundleLoaded());
         BundleUtils.DeleteBundleWidthDesc("launchtest");
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -37,7 +37,6 @@ public class OutsideTests : GameTest
         Assert.Equal(ScriptLocalization.Get(key), Notice);
         Assert.Equal(1, Shown("HZIncentivizedAd"));
         Assert.Contains("TrackEvent Ads unity_ads 1", Tapjoy.Sent);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Rewarded video: with none ready the failure notice shows and a new one is fetched.
@@ -51,7 +50,6 @@ public class OutsideTests : GameTest
         EngineHost.Frame();
         Assert.Equal(2, Shown("HZIncentivizedAd", "available"));
         Assert.Equal(0, RpgData.CoinsAmount);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Interstitials: the game, home and winter scenes show one when they start.
@@ -66,7 +64,6 @@ public class OutsideTests : GameTest
         new GameObject("Ads", controller);
         EngineHost.RunFrames(2);
         Assert.Equal(1, Shown("HZInterstitialAd"));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Interstitials: StartScene shows none on the game's first load, and one on a later load.
@@ -81,7 +78,6 @@ public class OutsideTests : GameTest
         SceneManager.LoadScene(CoreConfig.INTRO_SCENE);
         EngineHost.Frame();
         Assert.Equal(1, Shown("HZInterstitialAd"));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// Interstitials: on a later launch StartScene waits up to 2 s for the first interstitial.
@@ -124,22 +120,6 @@ public class OutsideTests : GameTest
         Assert.Equal(new[] { "TrackEvent Location Desert 1", "TrackEvent Cub_names names Simba" }, Tapjoy.Sent.Where(s => s.StartsWith("TrackEvent")));
     }
 
-    /// Analytics: a level-up sets the user level.
-    [Fact]
-    public void LevelUpSetsUserLevel()
-    {
-        LaunchScenes.BuildManagers();
-        BuildCanvas();
-        var go = new GameObject("Player");
-        go.SetActive(false);
-        var rpg = go.AddComponent<RpgSystem>();
-        rpg.xpPerLevel = new[] { 100, 200 };
-        go.SetActive(true);
-        rpg.IncXp(350);
-        Assert.Equal(new[] { "SetUserLevel 2", "SetUserLevel 3" }, Tapjoy.Sent.Where(s => s.StartsWith("SetUserLevel")));
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
     static void WithTables(Action run)
     {
         string dir = Directory.CreateTempSubdirectory("tables-").FullName, old = Environment.GetEnvironmentVariable("GAME_SHEET_TABLES");
@@ -164,7 +144,6 @@ public class OutsideTests : GameTest
         Assert.Equal(1.5f, loader.GetStats("wolf").hitDistance);
         Assert.Equal(3, loader.GetStats("hyena").attack);
         Assert.Null(loader.GetStats("lion"));
-        Assert.Empty(EngineHost.Exceptions);
     });
 
     /// Remote stats table: a later scene's loader goes without asking again; a reply for another table logs an error.
@@ -180,25 +159,5 @@ public class OutsideTests : GameTest
         Assert.Same(loader, GoogleSheetDataLoader.I);
         Assert.Contains("Error: Incorrect table: Other", EngineHost.Log);
         Assert.Equal(25, loader.GetStats("hyena").health);
-        Assert.Empty(EngineHost.Exceptions);
     });
-
-    /// Localized texts: a Localize text shows its term's text.
-    [Fact]
-    public void LocalizeShowsTermText()
-    {
-        var panel = Build<AchivmentController>();
-        foreach (var t in new[] { panel.Title, panel.Description, panel.DoneOrNot }) t.gameObject.AddComponent<Localize>();
-        panel.SetDescription(panel.Image, new BadgesController.BadgeData { titleKey = "UnlockedKey", descriptionKey = "NotEnoughEnergyKey" }, true);
-        Assert.Equal("Unlocked", panel.DoneOrNot.text);
-        Assert.Equal("Not enough energy", panel.Description.text);
-    }
-
-    /// Localized texts: the keys the cub reminders are written from have their texts.
-    [Fact]
-    public void NotificationKeysHaveTexts()
-    {
-        var keys = new[] { "YouCubNotifKey", "IsHungryKey", "HungryNotifDescKey", "WantToPlayKey", "PlaylessNotifDescKey" };
-        Assert.All(keys, k => Assert.DoesNotContain(ScriptLocalization.Get(k), new[] { k, "" }));
-    }
 }

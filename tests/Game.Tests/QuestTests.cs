@@ -17,8 +17,7 @@ public class QuestTests : GameTest
     {
         canvas = BuildCanvas();
         new GameObject("Managers").AddComponent<AnalyticsController>();
-        var go = new GameObject("Player");
-        go.SetActive(false);
+        var go = Hidden("Player");
         rpg = go.AddComponent<RpgSystem>();
         rpg.xpPerLevel = new[] { xpPerLevel };
         go.AddComponent<RpgPlayerController>().enabled = false;
@@ -35,8 +34,7 @@ public class QuestTests : GameTest
 
     static MobAi Mob(string item)
     {
-        var go = new GameObject(item);
-        go.SetActive(false);
+        var go = Hidden(item);
         go.transform.position = new Vector3(0, 0, 500);
         var mob = go.AddComponent<MobAi>();
         Fill(mob);
@@ -57,13 +55,11 @@ public class QuestTests : GameTest
         World();
         var qs = Build<SimpleQuestSystem>();
         qs.questDb = new[] { Kill("wolf", 2, 20, 10), Kill("bear", 1, 5, 5), Kill("hare", 1, 5, 5), Kill("wolf", 1, 7, 3) };
-        var prefab = new GameObject("QuestView");
-        prefab.SetActive(false);
+        var prefab = Hidden("QuestView");
         prefab.AddComponent<RectTransform>();
         Fill(prefab.AddComponent<SimleQuestView>());
         EngineHost.MakePrefab(prefab).SetActive(true);
-        var lgo = new GameObject("QuestList");
-        lgo.SetActive(false);
+        var lgo = Hidden("QuestList");
         var list = lgo.AddComponent<QuestListController>();
         list.questViewPrefab = prefab;
         Fill(list);
@@ -105,7 +101,6 @@ public class QuestTests : GameTest
         Assert.Equal("0/2", View(0).itemCounter.text);
         Assert.Equal(13, RpgData.CoinsAmount);
         Assert.Equal(27, rpg.TotalXp);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// <summary>Kill quests: a kill counts once however many quests want it, and not at all when none does.</summary>
@@ -168,8 +163,7 @@ public class QuestTests : GameTest
 
     static NpcController Npc(string name, float x, params string[] idle)
     {
-        var go = new GameObject(name);
-        go.SetActive(false);
+        var go = Hidden(name);
         go.transform.position = new Vector3(x, 0, 0);
         var npc = go.AddComponent<NpcController>();
         npc.npcName = N(name);
@@ -238,7 +232,6 @@ public class QuestTests : GameTest
         Finish(view);
         Assert.Equal(QuestController.QuestState.QUEST_AVAILABLE, qc.GetCurrentQuestState());
         Assert.Same(data.quests[1], qc.CurrentQuest);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// <summary>Story quests: past the last quest, NPCs show no sign and say nothing, not even idle lines.</summary>
@@ -258,7 +251,6 @@ public class QuestTests : GameTest
         Assert.False(elder.sign.activeSelf);
         Visit(elder);
         Assert.False(view.window.activeSelf);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     /// <summary>Story quests: a DialogAction's states through its start and end dialogs.</summary>
@@ -267,8 +259,7 @@ public class QuestTests : GameTest
     {
         World();
         var view = Dialogs("a0", "a1");
-        var go = new GameObject("Cave");
-        go.SetActive(false);
+        var go = Hidden("Cave");
         go.transform.position = new Vector3(30, 0, 0);
         var act = go.AddComponent<DialogAction>();
         Fill(act);
@@ -304,7 +295,6 @@ public class QuestTests : GameTest
         Leave();
         Visit(act);
         Assert.False(view.window.activeSelf);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     static BadgesController Badges()
@@ -358,13 +348,11 @@ public class QuestTests : GameTest
 
         RpgData.Rock = true;
         AssertBadge(M.OPEN_ROCK, 11111);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     static AchivmentsButtonController Button(M type, int killed = 0)
     {
-        var go = new GameObject(type.ToString());
-        go.SetActive(false);
+        var go = Hidden(type.ToString());
         go.AddComponent<Image>();
         var btn = go.AddComponent<AchivmentsButtonController>();
         btn.missionType = type;
@@ -401,6 +389,5 @@ public class QuestTests : GameTest
         Assert.Equal("KILLED_20Key", detail.Title.text);
         Assert.True(detail.DoneOrNotRoot.activeSelf);
         Assert.Equal("Unlocked", detail.DoneOrNot.text);
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

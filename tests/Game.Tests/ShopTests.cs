@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -58,8 +57,6 @@ public class ShopTests : GameTest
 {
     const string ListUrl = "http://bundles.example/com.zalvobex.hunter.story", At = "http://labs.example/b/snowscene";
     const string Path = "Assets/Winter/winter_scene.unity";
-    static readonly FieldInfo Inited = typeof(LoadingSceneController).GetField("_isInited", BindingFlags.NonPublic | BindingFlags.Static);
-    readonly object _inited = Inited.GetValue(null);
     RpgPlayerController _player;
 
     public ShopTests()
@@ -67,12 +64,6 @@ public class ShopTests : GameTest
         Files.Clear();
         Asked.Clear();
         BundleUtils.DeleteBundleWidthDesc("snowscene");
-    }
-
-    public override void Dispose()
-    {
-        Inited.SetValue(null, _inited);
-        base.Dispose();
     }
 
     /// <summary>A scene object: set, windows (empty game-object fields) hidden, the rest filled; x: trigger.</summary>
@@ -93,14 +84,6 @@ public class ShopTests : GameTest
         }
         go.SetActive(true);
         return c;
-    }
-
-    static GameObject Hidden(string name, GameObject parent = null)
-    {
-        var g = new GameObject(name);
-        g.SetActive(false);
-        g.transform.SetParent(parent?.transform, false);
-        return g;
     }
 
     static bool On(params GameObject[] g) => g.All(o => o.activeSelf);
@@ -206,7 +189,6 @@ public class ShopTests : GameTest
         Assert.True(RpgData.SecondFloor && On(item.model) && Off(t.gameObject, c.infoWindow, c.infoButton));
         Assert.Equal(50, RpgData.CoinsAmount);
         Assert.Contains("TrackEvent Home_elements second_floor_open 1", Tapjoy.Sent);
-        Assert.Empty(Exceptions);
     }
 
     /// <summary>Home shop: bought items come back; the second section, reversed.</summary>
@@ -278,7 +260,6 @@ public class ShopTests : GameTest
         Assert.Equal((960 + win).ToString(), w.balanceLabel.text);
         Assert.Equal(20, Spin(w));
         Assert.Equal((3, 2), (Tapjoy.Sent.Count(s => s.EndsWith("free_spin 1")), Tapjoy.Sent.Count(s => s.EndsWith("paid_spin 1"))));
-        Assert.Empty(Exceptions);
     }
 
     /// <summary>Wheel: the offer opens once; free spins come back after 8 minutes.</summary>
@@ -362,7 +343,6 @@ public class ShopTests : GameTest
         Enter(s.chest);
         RunSeconds(2.1f);
         Assert.True(On(s.rewardWindow));
-        Assert.Empty(Exceptions);
     }
 
     static void Serve(string url, string body, int code = 200) => Files[url] = (code, body);
@@ -404,7 +384,6 @@ public class ShopTests : GameTest
         Assert.Equal("LoadScene", Scene);
         RunSeconds(3f);
         Assert.Equal(("winter_scene", "snowscene"), (Scene, AssetBundleManager.Instance.LoadedBundleName));
-        Assert.Empty(Exceptions);
     }
 
     /// <summary>Winter bundle: wrong hash, server error, invalid bundle, cancel.</summary>
@@ -417,9 +396,10 @@ public class ShopTests : GameTest
         ui.PlayBtn();
         Assert.Equal("", Scene);
         Assert.Contains("Trying to load not valid bundle", Log);
-        Serve(At + ".desc", "", 500);
+        Serve(At + ".desc", "", 0);
         ui.StartDownload();
         Assert.True(Off(ui.errorMsg));
+        Serve(At + ".desc", "", 500);
         Until(() => ui.errorMsg.activeSelf);
         Serve(At + ".desc", JsonUtility.ToJson(new BundleDescriptor("x")));
         Serve(At + ".bundle", "", 0);
@@ -466,7 +446,6 @@ public class ShopTests : GameTest
         LoadingSceneController.LoadScene("Home");
         Frame();
         Assert.Equal(1, QualitySettings.GetQualityLevel());
-        Assert.Empty(Exceptions);
     }
 
     static void ValidBundle()
@@ -483,7 +462,7 @@ public class ShopTests : GameTest
     [InlineData("TakeToWinter", "winter_scene")]
     public void TravelFadesThenLoadsItsScene(string way, string scene)
     {
-        Inited.SetValue(null, true);
+        SessionStarted = true;
         ValidBundle();
         Managers();
         var c = Make<CanvasController>();
@@ -495,7 +474,6 @@ public class ShopTests : GameTest
         Assert.Equal("LoadScene", Scene);
         RunSeconds(3f);
         Assert.Equal((scene, way == "TakeToDesertWithFamily"), (Scene, RpgData.IsHuntingWithFamily));
-        Assert.Empty(Exceptions);
     }
 
     /// <summary>Travel: desert and winter (level 10) triggers, doors, teleport area.</summary>
@@ -533,6 +511,5 @@ public class ShopTests : GameTest
         new GameObject("Wolf").AddComponent<Collider>().transform.position = area.transform.position;
         Enter(area);
         Assert.Single(Log, "Show go home button");
-        Assert.Empty(Exceptions);
     }
 }
