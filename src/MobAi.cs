@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// A wild animal the player fights. Its death rewards its QuestItem, if it has one, which counts
-/// the kill for quests and badges.
+/// the kill for quests and badges, gives one meat and offers the eat button.
 /// </summary>
 public class MobAi : AnimalAi
 {
@@ -38,6 +38,8 @@ public class MobAi : AnimalAi
 		{
 			questItem.RewardItem();
 		}
+		RpgData.AddMeat(1);
+		CanvasController.Instance.SetEatButton(true);
 	}
 
 	public void MakeAgressive()

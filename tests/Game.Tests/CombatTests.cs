@@ -237,7 +237,7 @@ public class CombatTests : GameTest
         Assert.True(Vector3.Distance(wanderer.transform.position, V(0, 0, 40)) > 0.5f);
     }
 
-    /// Combat: a mob's death hides its body, respawns one from its spawner and counts the kill.
+    /// Combat: a mob's death hides its body, respawns one from its spawner, counts the kill, gives a meat and offers the eat button.
     [Fact]
     public void DeadMobIsHiddenRespawnedAndCounted()
     {
@@ -249,7 +249,10 @@ public class CombatTests : GameTest
         Frame();
         Assert.Equal((true, false, false), (mob.LS.isDead(), mob.GetComponent<Collider>().enabled, mob.GetComponent<HealthBarWorld>().BarBg.activeSelf));
         Assert.False(mob.MapMarker.MarkerImage);
-        Assert.Equal(1, RpgData.GetKilled(Jackal));
+        Assert.Equal((1, 1, true), (RpgData.GetKilled(Jackal), RpgData.MeatCount, Hud.eatButton.activeSelf));
+        int xp = R.CurrentXp;
+        GA.CompleteEatEnemy();
+        Assert.Equal((xp + 10, false), (R.CurrentXp, Hud.eatButton.activeSelf));
         RunSeconds(5.1f);
         Assert.Equal(2, Mobs().Length);
         RunSeconds(5);
@@ -298,9 +301,8 @@ public class CombatTests : GameTest
         RunSeconds(2.1f);
         Assert.Equal((10, (65, 70), false), (R.CurrentXp, HpEnergy(), Hud.drinkWaterButton.activeSelf));
         Assert.Equal(("+20 energy", true), (P.manaRewardLabel.GetComponent<TextMesh>().text, P.manaRewardLabel.activeSelf));
-        Hud.eatButton.SetActive(true);
         GA.CompleteEatEnemy();
-        Assert.Equal((20, (80, 90), false), (R.CurrentXp, HpEnergy(), Hud.eatButton.activeSelf));
+        Assert.Equal((20, (80, 90)), (R.CurrentXp, HpEnergy()));
         Assert.Contains("TrackEvent Desert eat_prey 1", Tapjoy.Sent);
     }
 
