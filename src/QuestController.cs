@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Walks the quests of its QuestData in order; the current quest's index and state are kept in
-/// PlayerPrefs.
+/// Walks the quests of its QuestData in order; the current quest's index and state, and the kills
+/// counted for an active collect quest, are kept in PlayerPrefs.
 /// </summary>
 public class QuestController : MonoBehaviour
 {
@@ -40,16 +40,54 @@ public class QuestController : MonoBehaviour
         Instance = this;
     }
 
+    void OnEnable()
+    {
+        RpgData.OnKilledNamedEnemy += OnKilledNamedEnemy;
+    }
+
+    void OnDisable()
+    {
+        RpgData.OnKilledNamedEnemy -= OnKilledNamedEnemy;
+    }
+
+    int Collected(string item)
+    {
+        return PlayerPrefs.GetInt("velnotia_quest_collected_" + item, 0);
+    }
+
+    /// <summary>
+    /// Counts a kill of one of the active collect quest's items; once every item has its count,
+    /// the quest is completed.
+    /// </summary>
+    void OnKilledNamedEnemy(string item)
+    {
+        Quest q = CurrentQuest;
+        if (q == null || q.type != Quest.QuestType.QUEST_COLLECT || GetCurrentQuestState() != QuestState.QUEST_ACTIVE
+            || !q.items.Exists(i => i.item.name == item)) {
+            return;
+        }
+        PlayerPrefs.SetInt("velnotia_quest_collected_" + item, Collected(item) + 1);
+        if (q.items.TrueForAll(i => Collected(i.item.name) >= i.count)) {
+            SetCurrentQuestState(QuestState.QUEST_COMPLETED);
+        }
+    }
+
     public QuestState GetCurrentQuestState()
     {
         return (QuestState)PlayerPrefs.GetInt("velnotia_quest_state", (int)QuestState.QUEST_AVAILABLE);
     }
 
     /// <summary>
-    /// Closing rewards the quest and moves on: the next quest is stored as available.
+    /// Closing rewards the quest and moves on: the next quest is stored as available. A quest made
+    /// active counts its items from zero.
     /// </summary>
     public void SetCurrentQuestState(QuestState state)
     {
+        if (state == QuestState.QUEST_ACTIVE) {
+            foreach (QuestItems i in CurrentQuest.items) {
+                PlayerPrefs.SetInt("velnotia_quest_collected_" + i.item.name, 0);
+            }
+        }
         if (state == QuestState.QUEST_CLOSED) {
             Quest q = CurrentQuest;
             RpgData.AddCoins(q.Coins);

@@ -234,6 +234,34 @@ public class QuestTests : GameTest
         Assert.Same(data.quests[1], qc.CurrentQuest);
     }
 
+    /// <summary>Story quests: a collect quest counts only its item's kills, then the giver closes it with its reward.</summary>
+    [Fact]
+    public void CollectQuestCompletesOnItsItemsKills()
+    {
+        World();
+        var view = Dialogs("s0", "e0");
+        Build<SimpleQuestSystem>().questDb = new[] { Kill("bear", 1, 0, 0), Kill("bear", 1, 0, 0), Kill("bear", 1, 0, 0) };
+        var quest = Story("Elder", "Elder", "0", 30, 40);
+        quest.type = Quest.QuestType.QUEST_COLLECT;
+        quest.items.Add(new QuestItems { item = new ItemName { name = "wolf" }, count = 2 });
+        var qc = Build<QuestController>();
+        qc.questData = ScriptableObject.CreateInstance<QuestData>();
+        qc.questData.quests.Add(quest);
+        var elder = Npc("Elder", 10);
+        var mobs = new[] { Mob("wolf"), Mob("fox"), Mob("wolf") };
+        Visit(elder);
+        Finish(view);
+        foreach (var mob in mobs.Take(2)) mob.LS.takeDamage(10);
+        Assert.Equal(QuestController.QuestState.QUEST_ACTIVE, qc.GetCurrentQuestState());
+        mobs[2].LS.takeDamage(10);
+        Assert.Equal(QuestController.QuestState.QUEST_COMPLETED, qc.GetCurrentQuestState());
+        Leave();
+        Visit(elder);
+        Finish(view);
+        Assert.Equal((40, 30), (RpgData.CoinsAmount, rpg.TotalXp));
+        Assert.Null(qc.CurrentQuest);
+    }
+
     /// <summary>Story quests: past the last quest, NPCs show no sign and say nothing, not even idle lines.</summary>
     [Fact]
     public void NoStoryAfterLastQuest()
