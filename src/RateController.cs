@@ -19,4 +19,23 @@ public class RateController : MonoBehaviour
         rateWindow.SetActive(true);
         AnalyticsController.Instance.RateWindowShown();
     }
+
+    /// <summary>
+    /// The window's rate button: no more prompts.
+    /// </summary>
+    public void Rate()
+    {
+        RpgData.IsRated = true;
+        AnalyticsController.Instance.RateGame();
+        rateWindow.SetActive(false);
+    }
+
+    /// <summary>
+    /// The window's later button: the prompt comes again.
+    /// </summary>
+    public void Later()
+    {
+        AnalyticsController.Instance.DontRateGame();
+        rateWindow.SetActive(false);
+    }
 }

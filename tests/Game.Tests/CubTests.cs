@@ -459,7 +459,7 @@ public class CubTests : GameTest
         Assert.False(canvas.skinPrice.activeSelf);
     }
 
-    /// Rate prompt
+    /// Rate prompt: asked on an even number of raised cubs; later closes it till the next cub, rating ends it
     [Fact]
     public void AnEvenNumberOfRaisedCubsAsksForARating()
     {
@@ -467,9 +467,7 @@ public class CubTests : GameTest
         Func<string, bool> add = name =>
         {
             family.AddCub(name);
-            bool asked = rate.rateWindow.activeSelf;
-            rate.rateWindow.SetActive(false);
-            return asked;
+            return rate.rateWindow.activeSelf;
         };
         Assert.False(add("A"));
         Grow(CubDatabase.cubData[0]);
@@ -478,8 +476,12 @@ public class CubTests : GameTest
         Assert.Equal(2, RpgData.TotalCubsRised);
         Assert.True(add("C"));
         Assert.Contains(Tapjoy.Sent, l => l.Contains("rate_us_show"));
+        rate.Later();
+        Assert.False(rate.rateWindow.activeSelf);
+        Assert.Contains(Tapjoy.Sent, l => l.EndsWith(" no_rate 1"));
         Assert.True(add("D"));
-        RpgData.IsRated = true;
+        rate.Rate();
+        Assert.Contains(Tapjoy.Sent, l => l.EndsWith(" rate_us 1"));
         Assert.False(add("E"));
     }
 
