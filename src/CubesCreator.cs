@@ -60,9 +60,9 @@ public class CubesCreator : MonoBehaviour {
 
     void AddCub(CubData data)
     {
-        // The prefab is named before Instantiate so the new copy carries the cub's name.
-        ConfigCub(CubPrefab, data);
+        // The copy is named after Instantiate, so it carries the cub's name without "(Clone)".
         GameObject cub = (GameObject)Instantiate(CubPrefab, spawn, Quaternion.Euler(Vector3.zero));
+        ConfigCub(cub, data);
         CubIdHolder cubIdHolder = cub.GetComponent<CubIdHolder>();
         cubIdHolder.Id = data.id.ToString();
         cub.GetComponent<CubController>().CubId = data.id;

@@ -192,6 +192,7 @@ public class CubTests : GameTest
         Assert.Equal(new[] { "Simba", "Nala" }, rows.Select(r => r.memberName.text));
         var cubs = Object.FindObjectsOfType<CubController>();
         Assert.Equal(new[] { "0", "1" }, cubs.Select(c => c.GetComponent<CubIdHolder>().Id));
+        Assert.Equal(new[] { "Simba", "Nala" }, cubs.Select(c => c.nameLable.GetComponent<TextMesh>().text));
         var nala = CubDatabase.cubData[1];
         Tick(nala, Min);
         foreach (var (r, c) in rows.Zip(CubDatabase.cubData.Values))
