@@ -20,6 +20,7 @@ public static class LaunchScenes
         go.AddComponent<AnalyticsController>();
         go.AddComponent<AssetBundleManager>();
         go.AddComponent<CubNotificationScheduler>();
+        go.AddComponent<GoogleSheetDataLoader>();
         go.SetActive(true);
         return go;
     }
