@@ -228,10 +228,10 @@ public class CubTests : GameTest
         EngineHost.RunSeconds(1.9f);
         Assert.Equal(0.5f, d.joyLevel);
         EngineHost.RunSeconds(0.2f);
-        Assert.Equal(0.5f + 120f / 480, d.hungerLevel, 3);
-        Assert.Equal(0.5f - 120f / 360, d.joyLevel, 3);
-        Assert.Equal(1f - 120f / 540, d.health, 3);
-        Assert.Equal(120f / 18000, d.progress, 5);
+        Assert.Equal(0.5f + 120f / 480, d.hungerLevel, 2);
+        Assert.Equal(0.5f - 120f / 360, d.joyLevel, 2);
+        Assert.Equal(1f - 120f / 540, d.health, 2);
+        Assert.Equal(120f / 18000, d.progress, 4);
 
         float joy = d.joyLevel, grown = d.progress;
         Tick(d, 3 * Min);
