@@ -50,9 +50,9 @@ public class QuestController : MonoBehaviour
         RpgData.OnKilledNamedEnemy -= OnKilledNamedEnemy;
     }
 
-    int Collected(string item)
+    static string CollectedKey(string item)
     {
-        return PlayerPrefs.GetInt("velnotia_quest_collected_" + item, 0);
+        return "velnotia_quest_collected_" + item;
     }
 
     /// <summary>
@@ -66,8 +66,8 @@ public class QuestController : MonoBehaviour
             || !q.items.Exists(i => i.item.name == item)) {
             return;
         }
-        PlayerPrefs.SetInt("velnotia_quest_collected_" + item, Collected(item) + 1);
-        if (q.items.TrueForAll(i => Collected(i.item.name) >= i.count)) {
+        PlayerPrefs.SetInt(CollectedKey(item), PlayerPrefs.GetInt(CollectedKey(item), 0) + 1);
+        if (q.items.TrueForAll(i => PlayerPrefs.GetInt(CollectedKey(i.item.name), 0) >= i.count)) {
             SetCurrentQuestState(QuestState.QUEST_COMPLETED);
         }
     }
@@ -85,7 +85,7 @@ public class QuestController : MonoBehaviour
     {
         if (state == QuestState.QUEST_ACTIVE) {
             foreach (QuestItems i in CurrentQuest.items) {
-                PlayerPrefs.SetInt("velnotia_quest_collected_" + i.item.name, 0);
+                PlayerPrefs.SetInt(CollectedKey(i.item.name), 0);
             }
         }
         if (state == QuestState.QUEST_CLOSED) {
