@@ -100,7 +100,7 @@ public class RpgSystem : MonoBehaviour
 			return;
 		}
 
-		if(isLevelsEndless)
+		if(!isLevelsEndless)
 		{
 			if(CurrentLevel < MaxLevel)
 			{
@@ -108,7 +108,7 @@ public class RpgSystem : MonoBehaviour
 			}
 			else
 			{
-				// With endless levels at the cap, XP is clamped to the threshold, which ends the
+				// Without endless levels, at the cap XP is clamped to the threshold, which ends the
 				// loop in IncXp since it runs only while CurrentXp exceeds MaxXp.
 				CurrentXp = MaxXp;
 			}

@@ -42,7 +42,7 @@ public class CombatTests : GameTest
         (s.hitDistance, s.hitAngle, s.walkSpeed, s.runSpeed) = (3, 60, 2, 5);
         go.AddComponent<ObjectId>().Id = "player";
         var rpg = go.AddComponent<RpgSystem>();
-        (rpg.xpPerLevel, rpg.ptsPerLevel) = (new[] { 100, 150, 200 }, 2);
+        (rpg.xpPerLevel, rpg.ptsPerLevel, rpg.isLevelsEndless) = (new[] { 100, 150, 200 }, 2, true);
         go.AddComponent<AnimalMotor>();
         go.AddComponent<PlayerMachine>();
         go.AddComponent<Collider>();
@@ -481,7 +481,7 @@ public class CombatTests : GameTest
         Assert.Equal((0, true, 3, 1), (ls.CurrentHealth, ls.isDead(), changed, died));
     }
 
-    /// Rules: endless levels stop at the table's end; points need free points; 0 % crit never crits.
+    /// Rules: levels stop at the table's end unless endless; points need free points; 0 % crit never crits.
     [Fact]
     public void LevelCapPointsAndCritLimits()
     {
@@ -491,9 +491,12 @@ public class CombatTests : GameTest
         Frame();
         GA.AddStrengthPoint();
         Assert.Equal(0, R.AttackPts);
-        R.isLevelsEndless = true;
+        R.isLevelsEndless = false;
         R.IncXp(1000);
         Assert.Equal((3, 200, 4), (R.CurrentLevel, R.CurrentXp, R.FreePts));
+        R.isLevelsEndless = true;
+        R.IncXp(1000);
+        Assert.Equal((8, 200, 14), (R.CurrentLevel, R.CurrentXp, R.FreePts));
         GA.PlayerAttack();
         Frame();
         for (int i = 0; i < 300; i++) SendMessage(P.gameObject, "OnAttack", 1f);

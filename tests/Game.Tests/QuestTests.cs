@@ -19,7 +19,7 @@ public class QuestTests : GameTest
         new GameObject("Managers").AddComponent<AnalyticsController>();
         var go = Hidden("Player");
         rpg = go.AddComponent<RpgSystem>();
-        rpg.xpPerLevel = new[] { xpPerLevel };
+        (rpg.xpPerLevel, rpg.isLevelsEndless) = (new[] { xpPerLevel }, true);
         go.AddComponent<RpgPlayerController>().enabled = false;
         go.AddComponent<Collider>();
         go.SetActive(true);

@@ -106,7 +106,8 @@ public class ShopTests : GameTest
         var canvas = Make<CanvasController>();
         _player = Make<RpgPlayerController>(p =>
         {
-            p.gameObject.AddComponent<RpgSystem>().xpPerLevel = new[] { 100 };
+            var rpg = p.gameObject.AddComponent<RpgSystem>();
+            (rpg.xpPerLevel, rpg.isLevelsEndless) = (new[] { 100 }, true);
             p.gameObject.AddComponent<AnimalMotor>();
             p.gameObject.AddComponent<PlayerMachine>();
             p.gameObject.AddComponent<Collider>();
