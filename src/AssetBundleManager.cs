@@ -293,6 +293,7 @@ public class AssetBundleManager : MonoBehaviour
 			if (_timePassed > DOWNLOAD_TIMEOUT)
 			{
 				Debug.LogError("Descriptor download timeout");
+				_isDownloading = false;
 				_actions.OnDownloadFailed();
 				yield break;
 			}
@@ -308,6 +309,7 @@ public class AssetBundleManager : MonoBehaviour
 		if (www.isError)
 		{
 			Debug.LogError("Error donwloading bundle desc." + www.error);
+			_isDownloading = false;
 			_actions.OnDownloadFailed();
 		}
 		else
@@ -319,6 +321,7 @@ public class AssetBundleManager : MonoBehaviour
 			var desc = FileUtils.FromJson<BundleDescriptor>(json);
 			if (desc == null || desc.IsEmpty())
 			{
+				_isDownloading = false;
 				_actions.OnDownloadFailed();
 				yield break;
 			}

@@ -402,6 +402,10 @@ public class ShopTests : GameTest
         Assert.True(Off(ui.errorMsg));
         Serve(At + ".desc", "", 500);
         Until(() => ui.errorMsg.activeSelf);
+        var bar = ui.progressSlider.GetComponent<ProgressBarGradient>();
+        bar.progress = 1;
+        Frame();
+        Assert.Equal(1, bar.progress);
         Serve(At + ".desc", JsonUtility.ToJson(new BundleDescriptor("x")));
         Serve(At + ".bundle", "", 0);
         Asked.Clear();
