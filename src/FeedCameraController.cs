@@ -25,6 +25,7 @@ public class FeedCameraController : FlyingCamera
     void Eat()
     {
         sessionProgress += sessionProgressDelta * Time.deltaTime;
+        CanvasController.Instance.SetProgressBarHappiness(sessionProgress);
         CubesManager.Instance.CurrentCub.Chew();
         // Particles spawn on every Eat once progress reaches 1, not just the first time.
         if (sessionProgress >= 1)

@@ -285,6 +285,7 @@ public class CubTests : GameTest
                 (RpgData.MeatCount, canvas.meatCounterLabel.text, feed.counter.text, Object.FindObjectsOfType<HamController>().Length));
         }
         Assert.Equal(0f, d.hungerLevel);
+        Assert.True(canvas.happinessBar.progress > 0.34f);
         Assert.InRange(d.hungerTime - Now, 8 * Min - 5000, 8 * Min);
         feed.Eat(); feed.Eat();
         EngineHost.Frame();
