@@ -39,7 +39,7 @@ public class FeedCameraController : FlyingCamera
     /// </summary>
     private void OnDisable()
     {
-        sessionProgress = 0.3f;
+        sessionProgress = 34f/100f;
         FeedController.Instance.OnEat -= Eat;
     }
 }
