@@ -34,7 +34,11 @@ using UnityEngine.Events;
     
         void OnTriggerEnter (Collider other)
         {
-            // Any collider triggers this; entering while ACTIVE or CLOSED shows nothing.
+            // Only the player triggers this; entering while ACTIVE or CLOSED shows nothing.
+            if (!RpgUtils.IsPlayer (other.gameObject)) {
+                return;
+            }
+
             if (_state == ActionState.INACTIVE) {
                 DialogController.Instance.ShowDialog (startDialog.name, BasicDialogView.Instance);
             }

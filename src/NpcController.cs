@@ -132,6 +132,8 @@ public class NpcController : MonoBehaviour
   
     void OnTriggerEnter(Collider other)
     {
+        if (!RpgUtils.IsPlayer(other.gameObject)) return;
+
         Quest q = _qc.CurrentQuest;
         // With no current quest even idle lines stay silent; idle lines play only when a quest
         // exists but needs nothing from this NPC.

@@ -197,6 +197,9 @@ public class QuestTests : GameTest
         Assert.True(Marked(elder));
         Assert.False(fox.sign.activeSelf);
         Assert.Same(fox.regular, fox.GetComponent<MapMarker>().MarkerImage.sprite);
+        Mob("wolf").transform.position = elder.transform.position;
+        EngineHost.Frame();
+        Assert.False(view.window.activeSelf);
 
         Visit(elder);
         Assert.True(view.window.activeSelf);
@@ -300,8 +303,9 @@ public class QuestTests : GameTest
         act.onActionOver.AddListener(() => over++);
         go.AddComponent<Collider>().isTrigger = true;
         go.SetActive(true);
+        Mob("wolf").transform.position = go.transform.position;
         EngineHost.Frame();
-        Assert.True(act.sign.activeSelf);
+        Assert.True(act.sign.activeSelf && !view.window.activeSelf);
 
         Visit(act);
         Assert.Equal("a0 1", view.text.text);
