@@ -9,7 +9,7 @@ using UnityEngine.Networking;
 
 public class AssetBundleManager : MonoBehaviour
 {
-	private const string BUNDLE_LIST_URL = "http://bundles.example";
+	private const string BUNDLE_LIST_URL = "https://bundles.example";
 	public const float DOWNLOAD_TIMEOUT = 15f;
 
 	private const string BUNDLE_LIST_FILENAME = "velnotia_bundleList.json";

@@ -32,6 +32,7 @@ public abstract class GameTest : IDisposable
         }
         // Web requests go to the bundle server on this machine (ShopTests), read once per process.
         Environment.SetEnvironmentVariable("http_proxy", BundleServer.Address);
+        Environment.SetEnvironmentVariable("https_proxy", BundleServer.Address);
     }
 
     static readonly FieldInfo inited = typeof(Velnotia.LoadingSceneController).GetField("_isInited", BindingFlags.NonPublic | BindingFlags.Static);

@@ -4,7 +4,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -20,15 +24,32 @@ using static UnityEngine.EngineHost;
 using Item = BuyableObjectsController.ElementToBuy;
 using Kind = ElementToBuyTrigger.HomeItemType;
 
-/// <summary>The bundle server on this machine (GameTest points http_proxy here); code 0 holds an answer.</summary>
+/// <summary>
+/// The bundle server on this machine (GameTest points http_proxy and https_proxy here); code 0 holds
+/// an answer. An HTTPS host is answered through its tunnel with a certificate for its name, which
+/// this process alone trusts.
+/// </summary>
 public static class BundleServer
 {
     public static readonly ConcurrentDictionary<string, (int, string)> Files = new();
     public static readonly ConcurrentQueue<string> Asked = new();
     public static readonly string Address;
+    static readonly X509Certificate2 Certificate;
+
+    [DllImport("libc")]
+    static extern int setenv(string name, string value, int overwrite);
 
     static BundleServer()
     {
+        string trusted = System.IO.Path.GetTempFileName();
+        setenv("SSL_CERT_FILE", trusted, 1);
+        using var key = RSA.Create(2048);
+        var request = new CertificateRequest("CN=bundles.example", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+        var names = new SubjectAlternativeNameBuilder();
+        names.AddDnsName("bundles.example");
+        request.CertificateExtensions.Add(names.Build());
+        Certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+        File.WriteAllText(trusted, Certificate.ExportCertificatePem());
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         Address = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -38,11 +59,20 @@ public static class BundleServer
     static void Answer(TcpClient client)
     {
         using (client)
-        using (var s = client.GetStream())
         {
+            Stream s = client.GetStream();
             var r = new StreamReader(s);
             string url = r.ReadLine().Split(' ')[1];
             while (r.ReadLine() is string h && h != "") { }
+            if (!url.StartsWith("http:"))
+            {
+                s.Write("HTTP/1.1 200 OK\r\n\r\n"u8);
+                var tls = new SslStream(s);
+                tls.AuthenticateAsServer(Certificate);
+                r = new StreamReader(s = tls);
+                url = "https://" + url.Split(':')[0] + r.ReadLine().Split(' ')[1];
+                while (r.ReadLine() is string h && h != "") { }
+            }
             Asked.Enqueue(url);
             (int code, string body) f;
             while ((f = Files.GetValueOrDefault(url, (404, ""))).code == 0) Thread.Sleep(10);
@@ -55,7 +85,7 @@ public static class BundleServer
 
 public class ShopTests : GameTest
 {
-    const string ListUrl = "http://bundles.example/com.zalvobex.hunter.story", At = "http://labs.example/b/snowscene";
+    const string ListUrl = "https://bundles.example/com.zalvobex.hunter.story", At = "http://labs.example/b/snowscene";
     const string Path = "Assets/Winter/winter_scene.unity";
     RpgPlayerController _player;
 
