@@ -120,7 +120,8 @@ public class CubController : IGrabbable
     ChangeDestination();
 
     _parent = gameObject.transform.parent;
-    // Cached so BeenDropped can undo any scale change made while the cub is held.
+    // Cached here and on each growth so BeenDropped can undo any scale change made while the cub
+    // is held.
     unGrabbedScale = transform.localScale;
   }
 
@@ -328,6 +329,7 @@ public class CubController : IGrabbable
         { // Progress changed
           float scale = CubUtils.GetCubScaleByProgress(data.progress);
           transform.localScale = new Vector3(scale, scale, scale);
+          unGrabbedScale = transform.localScale;
         }
         break;
       default:
