@@ -228,7 +228,7 @@ public class CombatTests : GameTest
         scared.MakePeaceful();
         wild.MakeAgressive();
         RunSeconds(1);
-        Assert.True(scared.transform.position.z > 2.5f);
+        Assert.True(scared.transform.position.x > 8.5f);
         Assert.Contains("StartRun", Triggers(scared.GetComponent<Animator>()));
         RunSeconds(3);
         Assert.InRange(P.LS.CurrentHealth, 40, 80);

@@ -223,9 +223,8 @@ namespace Velnotia.SimEngine
 			{
 				_aiState = AiState.STATE_RUNNUNG_AWAY;
 				_timeLeft = runAwayTime;
-				// Faces the player's forward direction so the run leads away along the player's
-				// line of sight.
-				base.transform.forward = PlayerControllerTest.playerObject.transform.forward;
+				// Faces away from the player, so the run leads away from it.
+				base.transform.forward = base.transform.position - PlayerControllerTest.playerObject.transform.position;
 			}
 			else
 			{
