@@ -47,14 +47,18 @@ namespace Velnotia
             int itemCount = SimpleQuestSystem.Instance.GetItemCount(questById.itemNAme.name);
             xpLabel.text = questById.xpReward.ToString();
             coinsLabel.text = questById.coinsReward.ToString();
-            // Once enough kills exist the counter and icon hide and the claim button shows.
+            // Once enough kills exist the counter and icon hide and the claim button shows; the
+            // quest is reported done only when its claim button first shows.
             if (itemCount >= questById.killCount)
             {
+                if (!claimBtn.activeSelf)
+                {
+                    AnalyticsController.Instance.QuestDone();
+                }
                 claimBtn.SetActive(true);
                 itemCounter.gameObject.SetActive(false);
                 icon.gameObject.SetActive(false);
                 CanvasController.Instance.PulseQuestBtn(true);
-                AnalyticsController.Instance.QuestDone();
             }
             else
             {
