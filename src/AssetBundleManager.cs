@@ -196,15 +196,15 @@ public class AssetBundleManager : MonoBehaviour
 
 	private IEnumerator DownloadBundleListRoutine()
 	{
-		_timePassed = 0f;
+		float timePassed = 0f;
 
 		var www = UnityWebRequest.Get(BundleListUrl);
 		www.Send();
 
 		while (!www.isDone)
 		{
-			_timePassed += Time.deltaTime;
-			if (_timePassed > DOWNLOAD_TIMEOUT)
+			timePassed += Time.deltaTime;
+			if (timePassed > DOWNLOAD_TIMEOUT)
 			{
 				Debug.Log("Download timeout");
 
