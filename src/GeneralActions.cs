@@ -401,7 +401,10 @@ public class GeneralActions : MonoBehaviour
 			return;
 		}
 
-		AdsController.Instance.ShowInterstitial();
+		if(AdsController.Instance != null) 
+		{
+			AdsController.Instance.ShowInterstitial();
+		}
 	}
 
 	public void ShowInterstitialAdsOnSecondTime() 
