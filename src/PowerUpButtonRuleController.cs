@@ -89,7 +89,7 @@ public class PowerUpButtonRuleController : ActionButtonRule
 
         if (RpgPlayerController.Instance.IsGrabbing == false && IsAllowedToUseSkill())
         {
-            if (mana > manaSkill.manaCost)
+            if (mana >= manaSkill.manaCost)
             {
                 EnableButton(true);
             }
