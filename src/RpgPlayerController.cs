@@ -597,7 +597,7 @@ public class RpgPlayerController : MonoBehaviour {
 
 			SpawnBlood();
 
-			AudioManager.GetInstance().playSoundByKey(SweepSoundName);
+			AudioManager.GetInstance().playSoundByKey(AttackSoundName);
 		}		
 	}
 
