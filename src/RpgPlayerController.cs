@@ -287,8 +287,8 @@ public class RpgPlayerController : MonoBehaviour {
 		healthRewardLabel.SetActive(true);
 		manaRewardLabel.SetActive(true);
 
-		manaRewardLabel.GetComponent<TextMesh>().text = "+" + STATS.rewardMana * RpgData.MultyplierCoinsAndExperience + " energy";
-		healthRewardLabel.GetComponent<TextMesh>().text = "+" + STATS.rewardHealth * RpgData.MultyplierCoinsAndExperience + "hp";
+		manaRewardLabel.GetComponent<TextMesh>().text = "+" + STATS.rewardMana + " energy";
+		healthRewardLabel.GetComponent<TextMesh>().text = "+" + STATS.rewardHealth + "hp";
 		experienceRewardLabel.GetComponent<TextMesh>().text = "+" + STATS.rewardXp * RpgData.MultyplierCoinsAndExperience + "exp";
 		
 		yield return new WaitForSeconds(2);
