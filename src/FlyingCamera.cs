@@ -29,9 +29,9 @@ public class FlyingCamera : MonoBehaviour
         float t = 0;
         while (t < 1)
         {
-            // Scaled by timeScale, so a paused game (timeScale 0) stops the move; with 2.5 s each
-            // second adds 0.4.
-            t += Time.deltaTime * (Time.timeScale / transitionDuration);
+            // deltaTime is scaled by timeScale, so a paused game (timeScale 0) stops the move; with
+            // 2.5 s each second adds 0.4.
+            t += Time.deltaTime / transitionDuration;
             transform.position = Vector3.Lerp(start.position, finish.position, t);
             transform.rotation = Quaternion.Lerp(start.rotation, finish.rotation, t);
             yield return 0;
