@@ -93,7 +93,7 @@ public class FileUtils
 	        }
 	
 	        BinaryFormatter bf = new BinaryFormatter();
-	        FileStream file = File.Open(path, FileMode.Open);
+	        using FileStream file = File.Open(path, FileMode.Open);
 	        var obj = (T)bf.Deserialize(file);
 	        file.Close();
 	
