@@ -63,7 +63,9 @@ public class AssetBundleManager : MonoBehaviour
 		LoadSavedBundles();
 		LoadRemoteBundleList();
 
+#if UNITY_EDITOR
 		TestSave();
+#endif
 	}
 
 	private void TestSave()
