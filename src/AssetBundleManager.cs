@@ -200,7 +200,7 @@ public class AssetBundleManager : MonoBehaviour
 	{
 		float timePassed = 0f;
 
-		var www = UnityWebRequest.Get(BundleListUrl);
+		using var www = UnityWebRequest.Get(BundleListUrl);
 		www.Send();
 
 		while (!www.isDone)
@@ -278,7 +278,7 @@ public class AssetBundleManager : MonoBehaviour
 		string bundleUrl = BundleUtils.GetBundleUrl(bundle);
 
 		string descriptorUrl = BundleUtils.GetBundleDescriptorUrl(bundle);
-		UnityWebRequest www = UnityWebRequest.Get(descriptorUrl);
+		using UnityWebRequest www = UnityWebRequest.Get(descriptorUrl);
 
 		Debug.Log("Downloading bundle desc from " + descriptorUrl);
 

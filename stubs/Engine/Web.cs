@@ -32,7 +32,7 @@ namespace UnityEngine.Networking
     }
 
     /// <summary>A real HTTP GET through HttpClient, which takes the system's proxy settings (http_proxy).</summary>
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient Client = new HttpClient();
         readonly string _url;
@@ -41,6 +41,9 @@ namespace UnityEngine.Networking
         UnityWebRequest(string url) { _url = url; }
 
         public static UnityWebRequest Get(string url) => new UnityWebRequest(url);
+
+        /// <summary>The engine's native request would be released here; this one holds none.</summary>
+        public void Dispose() { }
 
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public bool isDone => _done;
