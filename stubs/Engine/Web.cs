@@ -31,7 +31,7 @@ namespace UnityEngine.Networking
         public string text { get; internal set; }
     }
 
-    /// <summary>A real HTTP GET through HttpClient, which takes the system's proxy settings (http_proxy).</summary>
+    /// <summary>A real HTTP GET through HttpClient, which takes the system's proxy settings (http_proxy, https_proxy).</summary>
     public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient Client = new HttpClient();
