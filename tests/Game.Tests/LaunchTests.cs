@@ -1,4 +1,4 @@
-// Issue 2's jobs: the launch through the loading scene, restart, and the start scene's buttons.
+// The launch through the loading scene, restart, and the start scene's buttons.
 using System;
 using System.Collections.Generic;
 using System.IO;
