@@ -312,10 +312,10 @@ public class AnimalBehaviorTest : MonoBehaviour
 		TurnAllStatesOff();
 		IsAlive = false;
 		GetComponent<Collider>().enabled = false;
-		MapMarker component = GetComponent<MapMarker>();
-		if (component != null)
+		MapMarker mapMarker = GetComponent<MapMarker>();
+		if (mapMarker != null)
 		{
-			component.enabled = false;
+			mapMarker.enabled = false;
 		}
 		_state = AnimalState.ANIMAL_DEAD;
 		_animator.SetTrigger("StartDead");

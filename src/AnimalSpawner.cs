@@ -53,11 +53,10 @@ public class AnimalSpawner : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 point = hitInfo.point;
-		GameObject gameObject = Object.Instantiate(animalPrefab);
-		gameObject.transform.position = point;
-		LiveSystem component = gameObject.GetComponent<LiveSystem>();
-		component.onDied += OnAnimalDied;
+		GameObject animal = Object.Instantiate(animalPrefab);
+		animal.transform.position = hitInfo.point;
+		LiveSystem liveSystem = animal.GetComponent<LiveSystem>();
+		liveSystem.onDied += OnAnimalDied;
 	}
 
 	private IEnumerator SpawnAfter(float time)

@@ -47,7 +47,7 @@ namespace Velnotia.SimEngine
 
 		public GameObject nameLabel;
 
-		private AnimalBehaviorTest _target;
+		private AnimalBehaviorTest _behavior;
 
 		private float _timeLeft;
 
@@ -73,7 +73,7 @@ namespace Velnotia.SimEngine
 
 		private void Awake()
 		{
-			_target = GetComponent<AnimalBehaviorTest>();
+			_behavior = GetComponent<AnimalBehaviorTest>();
 			// Integer overload of Random.Range excludes the max, so this gives 3 or 4 seconds; the
 			// same holds for the later ranges.
 			_timeLeft = Random.Range(3, 5);
@@ -82,7 +82,7 @@ namespace Velnotia.SimEngine
 			_animator = GetComponent<Animator>();
 			_liveSys = GetComponent<LiveSystem>();
 			_hpBar = GetComponent<HealthBarWorld>();
-			_target.OnAttackEnded += OnAttackEnded;
+			_behavior.OnAttackEnded += OnAttackEnded;
 			_liveSys.onDied += OnDied;
 			_liveSys.onHealthChanged += OnTakeDamage;
 		}
@@ -96,8 +96,8 @@ namespace Velnotia.SimEngine
 		{
 			BodyHider bodyHider = base.gameObject.AddComponent<BodyHider>();
 			bodyHider.Activate();
-			MapMarker component = GetComponent<MapMarker>();
-			Object.Destroy(component.MarkerImage.gameObject);
+			MapMarker mapMarker = GetComponent<MapMarker>();
+			Object.Destroy(mapMarker.MarkerImage.gameObject);
 			_hpBar.BarBg.SetActive(false);
 			if (nameLabel != null)
 			{
@@ -124,8 +124,8 @@ namespace Velnotia.SimEngine
 
 		private void OnAttack()
 		{
-			LiveSystem component = PlayerControllerTest.playerObject.GetComponent<LiveSystem>();
-			component.takeDamage(_stats.attack);
+			LiveSystem playerLiveSystem = PlayerControllerTest.playerObject.GetComponent<LiveSystem>();
+			playerLiveSystem.takeDamage(_stats.attack);
 			StartCoroutine(PlayAttackSound());
 		}
 
@@ -204,10 +204,10 @@ namespace Velnotia.SimEngine
 			switch (_state)
 			{
 			case WanderState.STATE_IDLE:
-				_target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_IDLE);
+				_behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_IDLE);
 				break;
 			case WanderState.STATE_WALKING:
-				_target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_WALKING);
+				_behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_WALKING);
 				_motor.Walk();
 				break;
 			}
@@ -235,16 +235,15 @@ namespace Velnotia.SimEngine
 
 		private void Update()
 		{
-			float num = Vector3.Distance(base.transform.position, PlayerControllerTest.playerObject.transform.position);
-			float num2 = 100f;
+			float distanceToPlayer = Vector3.Distance(base.transform.position, PlayerControllerTest.playerObject.transform.position);
 			// Beyond 100 units the animator is disabled and all AI is skipped to save work.
-			if (num > num2)
+			if (distanceToPlayer > 100f)
 			{
 				_animator.enabled = false;
 				return;
 			}
 			// Dead animals keep the animator running so the death animation plays, but no AI runs.
-			if (!_target.IsAlive)
+			if (!_behavior.IsAlive)
 			{
 				if (!_animator.enabled)
 				{
@@ -271,7 +270,7 @@ namespace Velnotia.SimEngine
 					// of range for runAwayTime seconds.
 					_timeLeft = runAwayTime;
 				}
-				_target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
+				_behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
 				_motor.Run();
 				if (_timeLeft == 0f)
 				{
@@ -284,7 +283,7 @@ namespace Velnotia.SimEngine
 					_timeLeft = chaseTime;
 				}
 				base.transform.LookAt(PlayerControllerTest.playerObject.transform);
-				_target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
+				_behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
 				_motor.Run();
 				if (PlayerInAttackRange())
 				{
@@ -300,7 +299,7 @@ namespace Velnotia.SimEngine
 				}
 				break;
 			case AiState.STATE_ATTACKING:
-				_target.Attack();
+				_behavior.Attack();
 				break;
 			}
 		}
