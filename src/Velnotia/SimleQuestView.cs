@@ -43,13 +43,13 @@ namespace Velnotia
 
         public void UpdateView()
         {
-            SimpleQuestSystem.SimpleQuest questById = SimpleQuestSystem.Instance.GetQuestById(questId);
-            int itemCount = SimpleQuestSystem.Instance.GetItemCount(questById.itemNAme.name);
-            xpLabel.text = questById.xpReward.ToString();
-            coinsLabel.text = questById.coinsReward.ToString();
+            SimpleQuestSystem.SimpleQuest quest = SimpleQuestSystem.Instance.GetQuestById(questId);
+            int itemCount = SimpleQuestSystem.Instance.GetItemCount(quest.itemNAme.name);
+            xpLabel.text = quest.xpReward.ToString();
+            coinsLabel.text = quest.coinsReward.ToString();
             // Once enough kills exist the counter and icon hide and the claim button shows; the
             // quest is reported done only when its claim button first shows.
-            if (itemCount >= questById.killCount)
+            if (itemCount >= quest.killCount)
             {
                 if (!claimBtn.activeSelf)
                 {
@@ -65,7 +65,7 @@ namespace Velnotia
                 claimBtn.SetActive(false);
                 itemCounter.gameObject.SetActive(true);
                 icon.gameObject.SetActive(true);
-                itemCounter.text = itemCount + "/" + questById.killCount;
+                itemCounter.text = itemCount + "/" + quest.killCount;
             }
         }
 

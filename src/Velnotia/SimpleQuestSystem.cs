@@ -82,13 +82,13 @@ namespace Velnotia
         public List<int> GetCurrentQuestIds()
         {
             List<int> list = new List<int>();
-            string @string = PlayerPrefs.GetString("velnotia_simplequest_ids", GetDefaultQuestsStr());
-            string[] array = @string.Split(';');
+            string ids = PlayerPrefs.GetString("velnotia_simplequest_ids", GetDefaultQuestsStr());
+            string[] parts = ids.Split(';');
             // The string always ends with ";", so Split leaves an empty last entry that is
             // skipped; an empty string gives no ids.
-            for (int i = 0; i < array.Length - 1; i++)
+            for (int i = 0; i < parts.Length - 1; i++)
             {
-                list.Add(int.Parse(array[i]));
+                list.Add(int.Parse(parts[i]));
             }
 
             return list;
@@ -96,9 +96,9 @@ namespace Velnotia
 
         private void AddNewId(int id)
         {
-            string @string = PlayerPrefs.GetString("velnotia_simplequest_ids", GetDefaultQuestsStr());
-            @string = @string + id + ";";
-            PlayerPrefs.SetString("velnotia_simplequest_ids", @string);
+            string ids = PlayerPrefs.GetString("velnotia_simplequest_ids", GetDefaultQuestsStr());
+            ids = ids + id + ";";
+            PlayerPrefs.SetString("velnotia_simplequest_ids", ids);
         }
 
         private void RemoveId(int id)
@@ -106,27 +106,27 @@ namespace Velnotia
             List<int> currentQuestIds = GetCurrentQuestIds();
             // Removes only the first matching id if duplicates exist.
             currentQuestIds.Remove(id);
-            string text = string.Empty;
+            string ids = string.Empty;
             foreach (int item in currentQuestIds)
             {
-                text = text + item + ";";
+                ids = ids + item + ";";
             }
 
-            PlayerPrefs.SetString("velnotia_simplequest_ids", text);
+            PlayerPrefs.SetString("velnotia_simplequest_ids", ids);
         }
 
-        public void RegisterItem(ItemName name)
+        public void RegisterItem(ItemName itemName)
         {
             List<int> currentQuestIds = GetCurrentQuestIds();
             for (int i = 0; i < currentQuestIds.Count; i++)
             {
                 int id = currentQuestIds[i];
-                SimpleQuest questById = GetQuestById(id);
+                SimpleQuest quest = GetQuestById(id);
                 // Stops at the first matching quest so one kill increases the shared counter only
                 // once.
-                if (questById.itemNAme.name.Equals(name.name))
+                if (quest.itemNAme.name.Equals(itemName.name))
                 {
-                    ChangeItemCount(name.name, 1);
+                    ChangeItemCount(itemName.name, 1);
                     Updatall();
                     break;
                 }
@@ -135,14 +135,14 @@ namespace Velnotia
 
         public void ClaimQuest(int id)
         {
-            SimpleQuest questById = GetQuestById(id);
-            int itemCount = GetItemCount(questById.itemNAme.name);
-            if (itemCount >= questById.killCount)
+            SimpleQuest quest = GetQuestById(id);
+            int itemCount = GetItemCount(quest.itemNAme.name);
+            if (itemCount >= quest.killCount)
             {
                 // Subtracts just the required kills, so extra kills carry over to the next quest
                 // on the same item.
-                int num = ChangeItemCount(questById.itemNAme.name, -questById.killCount);
-                RewardUser(questById);
+                ChangeItemCount(quest.itemNAme.name, -quest.killCount);
+                RewardUser(quest);
                 RemoveId(id);
                 // Completing also queues a new quest, so the active count stays constant.
                 OnQuestCompletedAction(id);
@@ -179,10 +179,10 @@ namespace Velnotia
         /// </summary>
         public int ChangeItemCount(string name, int delta)
         {
-            int num = GetItemCount(name);
-            num += delta;
-            PlayerPrefs.SetInt("velnotia_qitem_" + name, num);
-            return num;
+            int count = GetItemCount(name);
+            count += delta;
+            PlayerPrefs.SetInt("velnotia_qitem_" + name, count);
+            return count;
         }
 
         private void AddNewQuest()
@@ -192,7 +192,7 @@ namespace Velnotia
             int lastQuestId = LastQuestId;
             LastQuestId++;
             lastQuestId %= questDb.Length;
-            SimpleQuest questById = GetQuestById(lastQuestId);
+            SimpleQuest quest = GetQuestById(lastQuestId);
             AddNewId(lastQuestId);
             OnQuestAddedAction(lastQuestId);
         }
