@@ -145,10 +145,10 @@ public class RpgPlayerController : MonoBehaviour {
 
 	public void SetInitialPosition()
 	{
-		PlayerPosMarker mPlayerPos = Object.FindObjectOfType<PlayerPosMarker>();
-		var transform1 = mPlayerPos.transform;
-		transform.position = transform1.position;
-		transform.rotation = transform1.rotation;
+		PlayerPosMarker marker = Object.FindObjectOfType<PlayerPosMarker>();
+		var markerTransform = marker.transform;
+		transform.position = markerTransform.position;
+		transform.rotation = markerTransform.rotation;
 	}
 
 	void OnDisable()
@@ -301,9 +301,9 @@ public class RpgPlayerController : MonoBehaviour {
 
 	public void SpawnIncAttackParticle()
 	{
-		var fx1 = Instantiate(incAttackFxPrefab);
+		var fx = Instantiate(incAttackFxPrefab);
 
-		var trans = fx1.transform;
+		var trans = fx.transform;
 		trans.SetParent(transform);
 		trans.localPosition = new Vector3(0f, 3.45f, 0f);
 
@@ -369,7 +369,7 @@ public class RpgPlayerController : MonoBehaviour {
 
 		if(IsGrabbing)
 		{
-			((Component)GrabTheVictimGO).gameObject.transform.SetParent(MouthParent);
+			GrabTheVictimGO.gameObject.transform.SetParent(MouthParent);
 
 			GrabTheVictimGO.BeenGrabbed();
 
@@ -417,9 +417,9 @@ public class RpgPlayerController : MonoBehaviour {
 
 	public void SpawnHealPrefab()
 	{
-		GameObject incAttack_p = Instantiate(healEffectPrefab);
+		GameObject healEffect = Instantiate(healEffectPrefab);
 
-		var effectTransform = incAttack_p.transform;
+		var effectTransform = healEffect.transform;
 		effectTransform.SetParent(transform);
 		effectTransform.localPosition = new Vector3(0f, 3.45f, 0f);
 	}
@@ -587,8 +587,6 @@ public class RpgPlayerController : MonoBehaviour {
 		}      
 
 		// apply damage
-		bool miss = false;
-
 		CombatData combatData = RpgUtils.GetCombatData(gameObject, _nearest.gameObject, STATS.hitDistance, STATS.hitAngle);
 		if(combatData.CanAttack)
 		{
@@ -646,8 +644,8 @@ public class RpgPlayerController : MonoBehaviour {
 		{
 			CanvasController.Instance.SetBloodHudState(true);
 
-			float step = 0.7f * (1 - (level / 0.4f)) + 0.2f;
-			CanvasController.Instance.SetBloodMaxAlpha(step);
+			float alpha = 0.7f * (1 - (level / 0.4f)) + 0.2f;
+			CanvasController.Instance.SetBloodMaxAlpha(alpha);
 		}
 	}
 
@@ -659,7 +657,6 @@ public class RpgPlayerController : MonoBehaviour {
 	MobAi GetNearestObject(float radius)
 	{
 		Collider[] cols = Physics.OverlapSphere(transform.position, radius);
-		Collider me = GetComponent<Collider>();
 		MobAi nearest = null;
 		float curDist = 0.0f;
 
