@@ -39,8 +39,7 @@ public class FeedController : MonoBehaviour
             Destroy(_lastHam);
         }
         RootMeat.SetActive(true);
-        int ham = RpgData.MeatCount;
-        if (ham > 0)
+        if (RpgData.MeatCount > 0)
         {
             InstantiateMeat();
         }

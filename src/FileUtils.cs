@@ -120,14 +120,14 @@ public class FileUtils
 	
 	    public static string DecryptData(string toDecrypt)
 	    {
-	        byte[] toEncryptArray = Convert.FromBase64String(toDecrypt);
+	        byte[] toDecryptArray = Convert.FromBase64String(toDecrypt);
 	
 	        RijndaelManaged rDel = CreateRijndaelManaged();
 	
 	        ICryptoTransform cTransform = rDel.CreateDecryptor();
 	
 	        byte[] resultArray = cTransform.TransformFinalBlock(
-	            toEncryptArray, 0, toEncryptArray.Length);
+	            toDecryptArray, 0, toDecryptArray.Length);
 	
 	        return UTF8Encoding.UTF8.GetString(resultArray);
 	    }
