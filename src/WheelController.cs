@@ -13,7 +13,7 @@ public class WheelController : MonoBehaviour
 {
 
     const string FreeSpinCounterKey = "velnotia_free_spins";
-    const string LastFreeSpinTime = "velnotia_spin_last_time";
+    const string LastFreeSpinTimeKey = "velnotia_spin_last_time";
     const string GameCountKey = "velnotia_spin_count";
 
     const int SpinPrice = 100;
@@ -26,7 +26,7 @@ public class WheelController : MonoBehaviour
     /// This is 8 minutes: Start grants free spins once more than 8 minutes have passed since the
     /// last grant.
     /// </summary>
-    TimeSpan DayTimeSpan = new TimeSpan(0, 8, 0);
+    TimeSpan FreeSpinRefillInterval = new TimeSpan(0, 8, 0);
     const int FreeSpinReward = 3;
 
     public Color enoughFundsColor;
@@ -79,7 +79,7 @@ public class WheelController : MonoBehaviour
             sectorLabels[i].text = sectorWins[i].ToString();
         }
         // Checked only in Start. The grant adds to any remaining spins with no cap.
-        if (CurrentTimeMilis() - LastSpinTimeMilis > DayTimeSpan.TotalMilliseconds)
+        if (CurrentTimeMilis() - LastSpinTimeMilis > FreeSpinRefillInterval.TotalMilliseconds)
         {
             // Reset to now rather than advanced, so any time past the threshold is not carried
             // over.
@@ -265,9 +265,9 @@ public class WheelController : MonoBehaviour
         get
         {
             // A missing key reads as now, so the first Start grants nothing beyond the default 3.
-            return Convert.ToInt64(PlayerPrefs.GetString(LastFreeSpinTime, Velnotia.TimelineUtils.CurrentTimeMilis().ToString()));
+            return Convert.ToInt64(PlayerPrefs.GetString(LastFreeSpinTimeKey, Velnotia.TimelineUtils.CurrentTimeMilis().ToString()));
         }
-        set { PlayerPrefs.SetString(LastFreeSpinTime, value.ToString()); }
+        set { PlayerPrefs.SetString(LastFreeSpinTimeKey, value.ToString()); }
     }
 
     int GeneralSpinCount
