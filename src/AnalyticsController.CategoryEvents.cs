@@ -64,7 +64,7 @@ public partial class AnalyticsController {
     {
         Connect();
 
-        Tapjoy.TrackEvent(category, name, (long)count);
+        Tapjoy.TrackEvent(category, name, count);
     }
 
     public void SetUserLevel(int level)

@@ -35,13 +35,11 @@ public class BundleUtils
 
 	public static bool BundleExistsAndValid(string bundle)
 	{
-		bool isDownloaded = true;
-
 		var desc = GetBundleDesc(bundle);
 
 		return BundleExists(bundle) && 
 		       desc != null &&
-		       desc.DownloadedCompletely == isDownloaded;
+		       desc.DownloadedCompletely;
 	}
 
 	public static BundleDescriptor GetBundleDesc(string bundleName)

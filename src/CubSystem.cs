@@ -473,7 +473,6 @@ public class CubSystem
 
     foreach (KeyValuePair<int, CubData> kvp in CubDatabase.cubData)
     {
-      int key = kvp.Key;
       CubData data = kvp.Value;
 
       var initData = data.ShallowCopy();
