@@ -71,11 +71,11 @@ public class GeneralActions : MonoBehaviour
 	/// </summary>
 	IEnumerator RestoreMana(int amount, int steps, float time)
 	{
-		var healthPerStep = amount / steps;
+		var manaPerStep = amount / steps;
 		var iterationTime = time / steps;
 		for(var i = 0; i < steps; i++)
 		{
-			RpgPlayerController.Instance.AddMana(healthPerStep);
+			RpgPlayerController.Instance.AddMana(manaPerStep);
 			
 			if(i != steps-1)
 				yield return new WaitForSeconds(iterationTime);
@@ -314,7 +314,7 @@ public class GeneralActions : MonoBehaviour
 	
 	public void GivePlayercoins(int amount)
 	{
-		int res = RpgData.AddCoins(amount);
+		RpgData.AddCoins(amount);
 	}
 	
 	public void InfoNoMana()

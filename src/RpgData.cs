@@ -21,8 +21,8 @@ public class RpgData {
     public static int AddCoins(int number) {
         // The reward is scaled by the stored multiplier before it is added, e.g. 25 coins with
         // multiplier 2 add 50. ReduceCoins applies no multiplier.
-        int bugReward = number * MultyplierCoinsAndExperience;
-        CoinsAmount = CoinsAmount + bugReward;
+        int reward = number * MultyplierCoinsAndExperience;
+        CoinsAmount = CoinsAmount + reward;
         return CoinsAmount;
     }
     public static int ReduceCoins(int number) {
@@ -96,8 +96,7 @@ public class RpgData {
         // A reduction that would go below zero is ignored entirely rather than clamped, and the
         // setter and its listeners are not triggered.
         if (MeatCount - count >= 0) {
-            int meat = MeatCount;
-            MeatCount = meat - count;            
+            MeatCount = MeatCount - count;            
         }
 
         return MeatCount;
