@@ -149,7 +149,7 @@ public class SnowmanBossController : MonoBehaviour
             GameObject boss = snowmenPrefabs[i];
             if (!IsMobKilled(boss))
             {
-                GameObject go = (GameObject) Instantiate(boss);
+                GameObject go = Instantiate(boss);
                 go.name = boss.name;
                 go.transform.position = spawnPoints[i].position;
             }
@@ -171,14 +171,12 @@ public class SnowmanBossController : MonoBehaviour
     {
         for (int i = 0; i < snowmenPrefabs.Length; i++)
         {
-            GameObject go = snowmenPrefabs[i];
-            ClearMobData(go);
+            ClearMobData(snowmenPrefabs[i]);
         }
     }
 
     public bool EventCompleted()
     {
-        bool res = true;
         // An empty prefab array counts as completed.
         foreach (GameObject o in snowmenPrefabs)
         {
@@ -187,7 +185,7 @@ public class SnowmanBossController : MonoBehaviour
                 return false;
             }
         }
-        return res;
+        return true;
     }
 
     bool TimeForEvent()
@@ -228,9 +226,8 @@ public class SnowmanBossController : MonoBehaviour
     /// </summary>
     string KeyForObj(GameObject o)
     {
-        var stats = o.GetComponent<Velnotia.SimEngine.Stats>().name;
-        string res= "velnotia_mob_dead_" + stats;
-        return res;
+        var mobName = o.GetComponent<Velnotia.SimEngine.Stats>().name;
+        return "velnotia_mob_dead_" + mobName;
     }
 
     public void RewardXp()
