@@ -60,7 +60,7 @@ public class CubNotificationScheduler : MonoBehaviour
 
             // The first reminder fires after the computed delay, then every 6 hours; a cub hungry
             // in 90 minutes is reminded at 1.5 h, 7.5 h and 13.5 h.
-            TimeSpan initialRepeatDelay = new TimeSpan(6, 0, 0);
+            TimeSpan repeatEvery = new TimeSpan(6, 0, 0);
 
             TimeSpan hungerTimestampDelta;
             {
@@ -81,7 +81,7 @@ public class CubNotificationScheduler : MonoBehaviour
             {
                 string title = ScriptLocalization.Get("YouCubNotifKey") + " " + cub.cubName + " " + ScriptLocalization.Get("IsHungryKey");
                 string desc = ScriptLocalization.Get("HungryNotifDescKey");
-                ScheduleNotification(title, desc, hungerTimestampDelta, initialRepeatDelay);
+                ScheduleNotification(title, desc, hungerTimestampDelta, repeatEvery);
             }
 
 
@@ -103,7 +103,7 @@ public class CubNotificationScheduler : MonoBehaviour
             {
                 string title = ScriptLocalization.Get("YouCubNotifKey") + " " + cub.cubName + " " + ScriptLocalization.Get("WantToPlayKey");
                 string desc = ScriptLocalization.Get("PlaylessNotifDescKey");
-                ScheduleNotification(title, desc, playlessTimestampDelta, initialRepeatDelay);
+                ScheduleNotification(title, desc, playlessTimestampDelta, repeatEvery);
             }
 
             IsCleared = false;

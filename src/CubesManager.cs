@@ -63,9 +63,9 @@ public class CubesManager : MonoBehaviour
   /// <summary>
   /// Throws if CubesCreator has no cub with this id or the object lacks a CubController.
   /// </summary>
-  private void FindCurrentCub(int value)
+  private void FindCurrentCub(int cubId)
   {
-    CurrentCub = CubesCreator.Instance.GetCub(value).GetComponent<CubController>();
+    CurrentCub = CubesCreator.Instance.GetCub(cubId).GetComponent<CubController>();
   }
 
   public CubController CurrentCub

@@ -12,13 +12,13 @@ using UnityEngine;
 public class HamController : MonoBehaviour
 {
     public float timeToComeBack;
-    private Vector3 startTransform;
+    private Vector3 startPosition;
     
     private bool _isCanEat;
     private Coroutine _coroutine;
     private void Start()
     {
-        startTransform =transform.position;
+        startPosition =transform.position;
     }
 
     /// <summary>
@@ -84,7 +84,7 @@ public class HamController : MonoBehaviour
         while (t < 1)
         {
             t += Time.deltaTime * (Time.timeScale / timeToComeBack);
-            transform.position = Vector3.Lerp(transform.position, startTransform, t);
+            transform.position = Vector3.Lerp(transform.position, startPosition, t);
             yield return 0;
         }
     }

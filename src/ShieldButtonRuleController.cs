@@ -6,7 +6,7 @@ public class ShieldButtonRuleController : ActionButtonRule
 {
     public int LevelToAllowedUseThisSkill;
 
-    private ManaSkillButton manaSkillMana;
+    private ManaSkillButton manaSkill;
 
     /// <summary>
     /// Shows the level hint only while below the unlock level; the press does nothing else here.

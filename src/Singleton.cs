@@ -14,11 +14,11 @@ public class Singleton<T>:MonoBehaviour where T:Singleton<T>
             // triggers a new lookup.
             if (!_mInstance)
             {
-                T[] sessions = FindObjectsOfType<T>();
-                if (sessions.Length > 0) {
-                    if (sessions.Length == 1)
+                T[] instances = FindObjectsOfType<T>();
+                if (instances.Length > 0) {
+                    if (instances.Length == 1)
                     {
-                        _mInstance = sessions[0];
+                        _mInstance = instances[0];
                         _mInstance.gameObject.name = typeof(T).Name;
                         return _mInstance;
                     }
@@ -27,9 +27,9 @@ public class Singleton<T>:MonoBehaviour where T:Singleton<T>
                         // On duplicates, every copy is destroyed and a fresh instance is created
                         // below.
                         Debug.LogError("You have more than one " + typeof(T).Name + " in the scene. You only need 1, it's a singleton!");
-                        foreach (var session in sessions)
+                        foreach (var instance in instances)
                         {
-                            Destroy(session.gameObject);
+                            Destroy(instance.gameObject);
                         }
                     }
                 }
