@@ -46,7 +46,7 @@ public class TouchCamera : MonoBehaviour {
 
 
 		// rotate
-		transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, Mathf.Asin(Mathf.Clamp((oldTouchVector.y * touchVector.x - oldTouchVector.x * touchVector.y) / oldTouchDistance / touchDistance, -1, 1)) / 0.0174532925f));
+		transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, Mathf.Asin(Mathf.Clamp((oldTouchVector.y * touchVector.x - oldTouchVector.x * touchVector.y) / oldTouchDistance / touchDistance, -1, 1)) / Mathf.Deg2Rad));
 
 		// store touches
 		oldTouchPositions[0] = touches[0];

@@ -202,7 +202,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        internal const float Deg2Rad = (float)(Math.PI / 180.0);
+        public const float Deg2Rad = (float)(Math.PI / 180.0);
         internal const float Rad2Deg = (float)(180.0 / Math.PI);
 
         public static float Abs(float f) => Math.Abs(f);
