@@ -282,8 +282,8 @@ public class AssetBundleManager : MonoBehaviour
 
 		Debug.Log("Downloading bundle desc from " + descriptorUrl);
 
-		var o = www.Send();
-		while (!o.isDone)
+		var operation = www.Send();
+		while (!operation.isDone)
 		{
 			_timePassed += Time.deltaTime;
 
@@ -396,9 +396,7 @@ public class AssetBundleManager : MonoBehaviour
 
 	private void DownloadProgressCallback(object sender, DownloadProgressChangedEventArgs e)
 	{
-		float progress = e.ProgressPercentage / 100f;
-
-		_downloadProgress = progress;
+		_downloadProgress = e.ProgressPercentage / 100f;
 	}
 
 	public bool BundleLoaded()

@@ -12,12 +12,12 @@ public class LocalNotificationController : MonoBehaviour
 {
     private void Start()
     {
-        NotificationBuilder notification = AndroidNotifications.GetNotificationBuilderByName("reminder");
-        if (notification != null)
+        NotificationBuilder builder = AndroidNotifications.GetNotificationBuilderByName("reminder");
+        if (builder != null)
         {
-            notification.setLargeIcon("ic_launcher");
-            Notification nn = notification.build();
-            AndroidNotifications.scheduleNotification(nn);
+            builder.setLargeIcon("ic_launcher");
+            Notification notification = builder.build();
+            AndroidNotifications.scheduleNotification(notification);
         }
     }
 }
