@@ -29,8 +29,8 @@ public class BottomButtonGroupController : MonoBehaviour
     /// </summary>
     public void SetCurrentSelectedSkin()
     {
-        var currentSkinInformation = SkinManager.Instance.GetCurrentSkinData();
-        SetPressed(currentSkinInformation);
+        var currentSkinIndex = SkinManager.Instance.GetCurrentSkinData();
+        SetPressed(currentSkinIndex);
         CanvasController.Instance.SetStateSkinPrice(false);
     }
 }

@@ -90,7 +90,7 @@ public class RpgSystem : MonoBehaviour
 
 	public float GetXpPercents()
 	{
-		return (float)CurrentXp / (float)MaxXp;
+		return (float)CurrentXp / MaxXp;
 	}
 
 	private void LevelUp()
@@ -159,21 +159,21 @@ public class RpgSystem : MonoBehaviour
 			return 0;
 		}
 
-		int val = 0;
+		int xpNeeded = 0;
 
 		// Levels past the table reuse its last entry, so with 5 entries level 8 needs
 		// xpPerLevel[4].
 		if(xpPerLevel.Length <= CurrentLevel)
 		{
-			val = xpPerLevel[xpPerLevel.Length - 1];
+			xpNeeded = xpPerLevel[xpPerLevel.Length - 1];
 		}
 		else
 		{
 			// Levels start at 1 (the stored default), so level 1 reads index 0.
-			val = xpPerLevel[CurrentLevel - 1];
+			xpNeeded = xpPerLevel[CurrentLevel - 1];
 		}
 
-		return val;
+		return xpNeeded;
 	}
 
 

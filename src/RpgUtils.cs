@@ -22,13 +22,13 @@ public class RpgUtils
     {
         Collider col = o.GetComponent<Collider>();
         // Raises the label by half the collider height; the object needs a Collider.
-        float hBounds = col.bounds.size.y / 2f;
+        float halfHeight = col.bounds.size.y / 2f;
 
         Vector3 labelPos = o.transform.position;
-        labelPos.y += hBounds;
+        labelPos.y += halfHeight;
 
 
-        GameObject newLabel = GameObject.Instantiate(prefab) as GameObject;
+        GameObject newLabel = GameObject.Instantiate(prefab);
         newLabel.transform.position = labelPos;
         // The prefab needs a TextMesh on itself or a child.
         TextMesh labelText = newLabel.GetComponentInChildren<TextMesh>();
