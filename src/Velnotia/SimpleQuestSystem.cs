@@ -60,13 +60,13 @@ namespace Velnotia
         /// </summary>
         private static string GetDefaultQuestsStr()
         {
-            string text = string.Empty;
+            string ids = string.Empty;
             for (int i = 0; i < StartQuestCount; i++)
             {
-                text = text + i + ";";
+                ids = ids + i + ";";
             }
 
-            return text;
+            return ids;
         }
 
         private void Awake()
